@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AdsRewardContext : ZendaRa.BaseContext
+{
+    public AdsRewardContext() : base(new ZendaRa.UIType("View/HomeScene/AdsRewardView"))
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using ZendaRa;
+using ZendaRa.StrategyGameKit;
+
+public class FightViewContext : BaseContext
+{
+    public FightViewContext() : base(new UIType("View/Common/FightView"))
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using ZendaRa;
+
+public class PauseContext : BaseContext {
+
+    public PauseContext()
+        : base(new UIType("View/Common/Pause")){
+
+    }
+    
+}

@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class RechargeData
+{
+	public string id;
+
+	public int diamondCount;
+
+	public string rechargeId;
+}

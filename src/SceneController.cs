@@ -1,0 +1,287 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using ZendaRa;
+using ZendaRa.StrategyGameKit;
+
+public class SceneController : MonoBehaviour
+{
+
+    public static SceneController Instance;
+    private void OnEnable()
+    {
+        Instance = this;
+        ZendaRa.Singleton<ZendaRa.XJEventManager>.Instance.AddListener("SKILL_RELEASE_END", OnSKillReleaseEnd);
+    }
+    private void OnDisable()
+    {
+        Instance = null;
+        ZendaRa.Singleton<ZendaRa.XJEventManager>.Instance.RemoveListener("SKILL_RELEASE_END", OnSKillReleaseEnd);
+    }
+
+    public float worldLeftLimit;
+    public Camera mainCamera;
+
+    public float horizontalSpeed = 100;
+    public float worldRightLimit = 20;
+    private int touchFigherId = -1;
+    public Transform targetObj;
+    public float verticalSpeed = 1;
+
+    public bool isSkillRelease = true;
+
+    void OnSKillReleaseEnd(object sender, System.EventArgs e)
+    {
+        isSkillRelease = true;
+    }
+    private bool mousePressStatus = false;
+    private CombatSkillItem skillInfo;
+    private GameObject moveObject;
+    private float lastTime = 0;
+    private float curTime;
+    private float skillCdTime;
+    private float duration;
+    private bool allowPlay = false;
+    private Vector3 targetPosition;
+    private GameObject colliderObj;
+    void Start()
+    {
+        lastTime = Time.time;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            mousePressStatus = true;
+            if (skillInfo != null)
+            {
+                skillInfo = null;
+            }
+
+            Collider2D[] c2d = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            if (c2d.Length > 0)
+            {
+                skillInfo = c2d[0].GetComponent<CombatSkillItem>();
+                allowPlay = false;
+            }
+
+        }
+
+        if (Input.GetMouseButtonUp(0))
+        {
+            mousePressStatus = false;
+            if (moveObject != null && skillInfo != null)
+            {
+                if (CanReleaseSkill())
+                {
+                    string skillId = skillInfo.GetSkillId();
+                    SMEventArgs arg = new MagicSkillEventArgs(skillId, targetPosition);
+                    Singleton<XJEventManager>.Instance.PostNotification("SKILL_RELEASE", this, arg);
+                    Singleton<XJEventManager>.Instance.PostNotification("SKILL_END", this, EventArgs.Empty);
+                    isSkillRelease = false;
+                }
+                else
+                {
+                    Singleton<XJEventManager>.Instance.PostNotification("SKILL_END", this, EventArgs.Empty);
+                }
+                allowPlay = false;
+                DestroyImmediate(moveObject, true);
+                moveObject = null;
+                DestroyImmediate(colliderObj, true);
+                colliderObj = null;
+            }
+        }
+
+        if (mousePressStatus)
+        {
+            if (CanReleaseSkill() && skillInfo != null && skillInfo.currentEnergyEnough)
+            {
+                if (moveObject != null && allowPlay)
+                {
+                    curTime = Time.time;
+                    if (curTime - lastTime >= duration)
+                    {
+                        GenerateSkillRreview1();
+                        lastTime = curTime;
+                    }
+                }
+                if (moveObject == null && isSkillRelease)
+                {
+                    GenerateGroundSkillEffect();
+                    duration = moveObject.GetComponent<ParticleSystem>().main.duration;
+                    StartCoroutine(GenerateSkillRreview(duration));
+                }
+            }
+            if (skillInfo == null)
+            {
+                float distance = 0;
+                for (int i = 0; i < Input.touchCount; i++)
+                {
+                    Touch touch = Input.GetTouch(i);
+                    switch (touch.phase)
+                    {
+                        case TouchPhase.Began:
+                            if (touchFigherId < 0)
+                            {
+                                touchFigherId = touch.fingerId;
+                            }
+                            break;
+                        case TouchPhase.Moved:
+                            if (touchFigherId == touch.fingerId)
+                            {
+                                distance = horizontalSpeed * touch.deltaPosition.x * 0.02f;
+                                targetObj.transform.position += new Vector3(-distance, 0, 0);
+                                targetObj.transform.position = new Vector3(Mathf.Clamp(targetObj.transform.position.x, worldLeftLimit, worldRightLimit), 0, 0);
+                            }
+                            break;
+                        case TouchPhase.Ended:
+                            if (touchFigherId == touch.fingerId)
+                            {
+                                touchFigherId = -1;
+                            }
+                            break;
+                    }
+                }
+                if (Utility.DeviceAspect<1.5f)
+                {
+                    targetObj.transform.position = new Vector3(Mathf.Clamp(targetObj.transform.position.x, worldLeftLimit - 1, worldRightLimit + 1), 0, 0);
+                }
+                else
+                {
+                    targetObj.transform.position = new Vector3(Mathf.Clamp(targetObj.transform.position.x, worldLeftLimit, worldRightLimit), 0, 0);
+                }
+            }
+            else if (moveObject != null)
+            {
+                Vector2 offset = skillInfo.GetSkillOffset();
+                Vector3 tmpPos1 = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Screen.height / 3.5f, 10));
+                Vector3 tmpPos2 = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height / 3f, 10));
+                Vector3 tmpPos3 = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height * 0.8f, 10));
+                tmpPos1 = new Vector3(tmpPos1.x + offset.x, tmpPos1.y + offset.y, tmpPos1.z);
+                tmpPos2 = new Vector3(tmpPos2.x + offset.x, tmpPos2.y + offset.y, tmpPos1.z);
+                tmpPos3 = new Vector3(tmpPos3.x + offset.x, tmpPos3.y + offset.y, tmpPos1.z);
+                switch (skillInfo.GetSkillAttackType())
+                {
+                    case AttackType.GroundSlideable:
+                        targetPosition = tmpPos1;
+                        moveObject.transform.position = tmpPos1;
+                        colliderObj.transform.position = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Screen.height / 3.5f, 10));
+                        break;
+                    case AttackType.GroundNoSlideable:
+                        targetPosition = tmpPos2;
+                        moveObject.transform.position = tmpPos2;
+                        colliderObj.transform.position = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height / 3f, 10));
+                        break;
+                    case AttackType.GroundAndSkyNoSlideable:
+                        if (Input.mousePosition.y > Screen.height * 0.6f)
+                        {
+                            targetPosition = tmpPos3;
+                            moveObject.transform.position = tmpPos3;
+                            colliderObj.transform.position = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height * 0.8f, 10));
+                        }
+                        else
+                        {
+                            targetPosition = tmpPos2;
+                            moveObject.transform.position = tmpPos2;
+                            colliderObj.transform.position = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height / 3, 10));
+                        }
+                        break;
+                }
+            }
+        }
+    }
+
+    private bool CanReleaseSkill()
+    {
+        Collider2D[] c2d = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+        if (c2d.Length == 1)
+        {
+            if (c2d[0].tag == "MagicArea")
+            {
+                return false;
+            }
+            return true;
+        }
+        else if (c2d.Length > 1)
+        {
+            if (c2d[0].tag == "MagicArea" || c2d[1].tag == "MagicArea")
+            {
+                return false;
+            }
+            return true;
+        }
+        return true;
+    }
+
+    private void GenerateSkillRreview1()
+    {
+        Destroy(moveObject);
+        if (Input.mousePosition.y > Screen.height * 0.6f)
+        {
+            GenerateSkySkillEffect();
+        }
+        else
+        {
+            GenerateGroundSkillEffect();
+        }
+    }
+
+    private void GenerateGroundSkillEffect()
+    {
+        Vector2 offset = skillInfo.GetSkillOffset();
+        Vector2 colliderSize = skillInfo.GetSkillColliderSize();
+        Vector2 colliderOffset = skillInfo.GetSkillColliderOffset();
+        float skillAngle = skillInfo.GetSkillColliderAngle();
+        Vector3 tmpPos1 = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Screen.height / 3.5f, 10));
+        targetPosition = tmpPos1;
+        tmpPos1 = new Vector3(tmpPos1.x + offset.x, tmpPos1.y + offset.y, tmpPos1.z);
+        skillInfo.GetSkillId();
+        string colliderPath = "View/Common/skillcollider";
+        if (colliderObj == null)
+        {
+            GameObject colliderRes = Resources.Load(colliderPath) as GameObject;
+            colliderObj = Instantiate(colliderRes);
+            colliderObj.transform.position = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x + colliderOffset.x, Screen.height / 3.5f + colliderOffset.y, 10));
+            Quaternion o = Quaternion.identity;
+            o.eulerAngles = new Vector3(0, 0, skillAngle);
+            colliderObj.transform.rotation = o;
+            colliderObj.GetComponent<SkillController>().Init(skillInfo.GetSkillAttackTeamType());
+            colliderObj.GetComponent<BoxCollider2D>().size = colliderSize;
+            colliderObj.GetComponent<BoxCollider2D>().offset = colliderOffset;
+        }
+    }
+
+    private void GenerateSkySkillEffect()
+    {
+        Vector2 offset = skillInfo.GetSkillOffset();
+        Vector2 colliderSize = skillInfo.GetSkillColliderSize();
+        Vector2 colliderOffset = skillInfo.GetSkillColliderOffset();
+        float skillAngle = skillInfo.GetSkillColliderAngle();
+        Vector3 tmpPos1 = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Screen.height * 0.8f, 10));
+        targetPosition = tmpPos1;
+        tmpPos1 = new Vector3(tmpPos1.x + offset.x, tmpPos1.y + offset.y, tmpPos1.z);
+        skillInfo.GetSkillId();
+        string colliderPath = "View/Common/skillcollider";
+        if (colliderObj == null)
+        {
+            GameObject colliderRes = Resources.Load(colliderPath) as GameObject;
+            colliderObj = Instantiate(colliderRes);
+            colliderObj.transform.position = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x + colliderOffset.x, Screen.height * 0.8f + colliderOffset.y, 10));
+            Quaternion o = Quaternion.identity;
+            o.eulerAngles = new Vector3(0, 0, skillAngle);
+            colliderObj.transform.rotation = o;
+            colliderObj.GetComponent<SkillController>().Init(skillInfo.GetSkillAttackTeamType());
+            colliderObj.GetComponent<BoxCollider2D>().size = colliderSize;
+            colliderObj.GetComponent<BoxCollider2D>().offset = colliderOffset;
+        }
+    }
+
+    IEnumerator GenerateSkillRreview(float duration)
+    {
+        yield return Yielders.GetWaitForSeconds(duration);
+        allowPlay = true;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using ZendaRa.StrategyGameKit;
+
+public class SceneSkill : MonoBehaviour {
+
+    public void Initialzation()
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class SignInData
+{
+	public string icon;
+
+	public int diamondCount;
+
+	public int goldCount;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Spine.Unity
+{
+    public interface IAnimationStateComponent
+    {
+        AnimationState AnimationState { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Spine.Unity
+{
+    public interface ISkeletonComponent
+    {
+        SkeletonDataAsset SkeletonDataAsset { get; }
+        Skeleton Skeleton { get; }
+    }
+}

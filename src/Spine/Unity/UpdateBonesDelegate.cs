@@ -1,0 +1,4 @@
+namespace Spine.Unity
+{
+    public delegate void UpdateBonesDelegate(ISkeletonAnimation animated);
+}

@@ -1,0 +1,9 @@
+using ZendaRa;
+
+public class WinContext : BaseContext
+{
+    public WinContext():base(new UIType("View/FightScene/WinView"))
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ZendaRa
+{
+    public enum ChestState
+    {
+        Preview = 0,
+        Unreceived = 1,
+        Received = 2
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZendaRa
+{
+    public enum LoadEvenetType
+	{
+		SUCCESS,
+		NETWORK_TIMEOUT,
+		SERVER_ERROR
+	}
+}

@@ -1,0 +1,10 @@
+namespace ZendaRa
+{
+    public enum RewardVideoChanel
+	{
+		NONE,
+		UNITY,
+		ADMOB,
+		CHARTBOOST,
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using ZendaRa;
+
+namespace ZendaRa {
+    public class SettingContext : BaseContext
+{
+    public SettingContext() : base(new UIType("View/Common/Setting"))
+    {
+    }
+}
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace ZendaRa.StrategyGameKit
+{
+	[System.Serializable]
+	public class ObjectPriceConfig
+	{
+		public List<ObjectPriceData> objectPriceDataList;
+	}
+}

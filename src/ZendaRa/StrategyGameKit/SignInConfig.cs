@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace ZendaRa.StrategyGameKit
+{
+    [System.Serializable]
+    public class SignInConfig
+    {
+        public List<SignInData> signInList;
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+namespace ZendaRa
+{
+    public enum ZendaRaObjectType{
+        CHARACTER,
+        CHARACTERGROW,
+        WEAPON,
+        EQUIPMENT,
+        COMBATSLOT,
+        SKILL,
+        COMBATMAGICSLOT,
+    }
+}
