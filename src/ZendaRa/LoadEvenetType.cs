@@ -4,6 +4,8 @@ namespace ZendaRa
 	{
 		SUCCESS,
 		NETWORK_TIMEOUT,
-		SERVER_ERROR
+		SERVER_ERROR,
+		DO_NOTHING,
+		LOAD_NORMAL = SUCCESS
 	}
 }

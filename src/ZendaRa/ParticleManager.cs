@@ -4,6 +4,8 @@ namespace ZendaRa
 {
     public class ParticleManager
     {
+        public static ParticleManager Instance { get { return Singleton<ParticleManager>.Instance; } }
+
         private string  particleRootPath = "Particle/Prefab/";
         public ParticleManager()
         {

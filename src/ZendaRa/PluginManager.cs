@@ -31,6 +31,7 @@ namespace ZendaRa
         public string iosLeaderBoardKey;
         [Header("开发者邮件")]
         public string developerEmail;
+        public string serverUrl;  // 时间服务器地址，以 / 结尾
     }
 
     public class PluginManager : MonoBehaviour

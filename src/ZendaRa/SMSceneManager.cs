@@ -9,6 +9,8 @@ namespace ZendaRa
     [AddComponentMenu("")]
     public class SMSceneManager : MonoBehaviour
     {
+        public static SMSceneManager Instance { get { return Singleton<SMSceneManager>.Instance; } }
+
         public string CurrentScene { get; protected set; }
         public string LastScene { get; protected set; }
 

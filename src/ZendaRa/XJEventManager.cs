@@ -14,6 +14,8 @@ namespace ZendaRa
     // 事件管理===============================
     public class XJEventManager
     {
+        public static XJEventManager Instance { get { return Singleton<XJEventManager>.Instance; } }
+
         //储存事件的字典
         Dictionary<string, EventHandler> xjEventDictionary;
 

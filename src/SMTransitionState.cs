@@ -1,0 +1,6 @@
+public enum SMTransitionState
+{
+    Out,
+    Hold,
+    In
+}

@@ -1,0 +1,9 @@
+namespace ZendaRa
+{
+    public enum AdsPosition
+    {
+        GameStart,
+        GameMiddle,
+        GameEnd
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace ZendaRa
+{
+    public static class Debugx
+    {
+        public static void Log(object message)
+        {
+            Debug.Log(message);
+        }
+
+        public static void LogWarning(object message)
+        {
+            Debug.LogWarning(message);
+        }
+
+        public static void LogError(object message)
+        {
+            Debug.LogError(message);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZendaRa.StrategyGameKit
+{
+    public enum Axis
+    {
+        X,
+        Y,
+        Z
+    }
+}
