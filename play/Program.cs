@@ -1,5 +1,6 @@
-// The start: boots the game in a scene (default Boot) and runs the typed commands of standard input.
+// The start: starts the stand-in server, boots the game in a scene (default Boot) and runs the typed commands of standard input.
 using System;
+using System.IO;
 
 namespace Play
 {
@@ -7,6 +8,7 @@ namespace Play
     {
         public static void Main(string[] args)
         {
+            Server.StandInServer.Start(Path.Combine(AppContext.BaseDirectory, "onlineconfig.json"));
             var host = new Host(Console.WriteLine);
             host.Start(args.Length > 0 ? args[0] : "Boot");
             string line;

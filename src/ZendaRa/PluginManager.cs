@@ -59,6 +59,7 @@ namespace ZendaRa
             PluginManagerConfig config = ZendaRaData.Instance.pluginManagerConfig; 
 
             onlineConfig = new OnlineConfig();
+            onlineConfig.url = config.serverUrl + "onlineconfig/config.php?appkey=";
             StartCoroutine(onlineConfig.Init(config.onlineConfigAppKey));
 
             if (PlayerPrefs.HasKey(ShowAdsKey))

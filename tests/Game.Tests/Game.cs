@@ -8,6 +8,17 @@ namespace Game.Tests
 {
     public sealed class Game
     {
+        public static System.Net.HttpListener Server = StartServer();
+
+        static Game()
+        {
+        }
+
+        public static System.Net.HttpListener StartServer()
+        {
+            return global::Server.StandInServer.Start(Path.Combine(AppContext.BaseDirectory, "onlineconfig.json"));
+        }
+
         public readonly string Dir;
         public readonly Host Host = new Host(null);
 
