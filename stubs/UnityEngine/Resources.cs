@@ -23,7 +23,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        static readonly Type[] art = { typeof(Sprite), typeof(Texture), typeof(Font), typeof(AudioClip), typeof(Material), typeof(RuntimeAnimatorController), typeof(Shader) };
+        static readonly Type[] art = { typeof(Sprite), typeof(Texture), typeof(Font), typeof(AudioClip), typeof(Material), typeof(RuntimeAnimatorController), typeof(Shader), typeof(Spine.Unity.SkeletonDataAsset) };
         public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         internal static void ClearCache()
