@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ZendaRa;
+using StrategyGameKit = ZendaRa.StrategyGameKit;
 
 public class BuySlotView : BaseView
 {

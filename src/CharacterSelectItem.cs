@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
 using ZendaRa;
+using StrategyGameKit = ZendaRa.StrategyGameKit;
 
 public class CharacterSelectItem : MonoBehaviour
 {

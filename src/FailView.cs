@@ -58,7 +58,7 @@ public class FailView : BaseView
         AudioManager.Instance.PlayTone("shibai");
         switch (LTLocalization.LanguageType)
         {
-            case LanguageType.en:
+            case LanguageType.EN:
                 titleImg.SetActive(true);
                 titleText.gameObject.SetActive(false);
                 break;

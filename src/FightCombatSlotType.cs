@@ -1,0 +1,5 @@
+public enum FightCombatSlotType
+{
+    Character,
+    Magic,
+}

@@ -1,0 +1,6 @@
+public enum FloatDirection
+{
+    LEFT,
+    RIGHT,
+    UP,
+}

@@ -1,0 +1,5 @@
+public enum ReturnType
+{
+    NoDiamond,
+    NormalBuy,
+}

@@ -1,0 +1,5 @@
+public enum SelectItemType
+{
+    Character,
+    Player,
+}
