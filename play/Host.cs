@@ -85,7 +85,9 @@ namespace Play
 
         void Tap(GameObject target)
         {
-            Input.PressMouse(Camera.main.WorldToScreenPoint(target.transform.position));
+            var collider = target.GetComponent<Collider2D>();
+            var point = collider != null ? target.transform.TransformPoint(collider.offset) : target.transform.position;
+            Input.PressMouse(Camera.main.WorldToScreenPoint(point));
             Engine.Frame();
             Input.ReleaseMouse();
             Engine.Frame();
