@@ -29,7 +29,7 @@ public class Attacks_Customized:Attacks {
 	/// <summary>
 	/// 记录此次技能范围内受伤的角色
 	/// </summary>
-	public List<Character> ThisAttackDamagedCharacterList;
+	public List<Character> ThisAttackDamagedCharacterList = new List<Character>();
     /// <summary>
     /// 技能信息参数类
     /// </summary>

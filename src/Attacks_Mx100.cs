@@ -384,9 +384,6 @@ public class Attacks_Mx100 : Attacks_Customized {
                     StartCoroutine(PushCharacterDelay(damageBoxData.parentShiftDelay, damageBoxData.parentShift, damageBoxData.parentShiftTime));
                 }
             }
-            if (damageBoxData.parentShift > 0f) {
-                character.PushCharacter(damageBoxData.parentShift, damageBoxData.parentShiftTime, character.Extension.FacingDirection);
-            }
             // The same damageBoxInfo instance is cleared and refilled for every segment.
             damageBoxInfo.Clear();
             damageBoxInfo.AttackId = attackDataId;
@@ -419,9 +416,6 @@ public class Attacks_Mx100 : Attacks_Customized {
                 {
                     StartCoroutine(PushCharacterDelay(projectileData.parentShiftDelay, projectileData.parentShift, projectileData.parentShiftTime));
                 }
-            }
-            if (projectileData.parentShift > 0f) {
-                character.PushCharacter(projectileData.parentShift, projectileData.parentShiftTime, character.Extension.FacingDirection);
             }
             // An AttackBasePoint of Vector3.zero counts as unset, and the projectile then spawns
             // at the character's transform.

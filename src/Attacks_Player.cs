@@ -305,7 +305,7 @@ public class Attacks_Player : Attacks_Customized {
 		IsNormalAttacking = false;
 
 		RollState = -1;
-
+		XJEventManager.Instance.PostNotification("SKILL_RELEASE_END", this, System.EventArgs.Empty);
 	}
 
 	private void DoAttack(AttackData attackData, Character target, Vector3 targetPosition) {

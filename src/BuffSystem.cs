@@ -30,7 +30,7 @@ public class BuffSystem : MonoBehaviour
 			Debugx.Log(causer.gameObject.name + "的" + buffInfo.BuffData.buffType.ToString() + "Buff的施放目标没有找到");
 			return;
 		}
-		System.Type type = System.Type.GetType(buffInfo.BuffData.buffType.ToString());
+		System.Type type = System.Type.GetType(buffInfo.BuffData.buffType.ToString()) ?? System.Type.GetType("ZendaRa.StrategyGameKit." + buffInfo.BuffData.buffType);
 		if (type == null)
 		{
 			Debugx.LogWarning("没有找到此名称Buff文件,确保Buff脚本名和枚举名一致 -- " + buffInfo.BuffData.buffType.ToString());
@@ -53,8 +53,8 @@ public class BuffSystem : MonoBehaviour
 			Debugx.Log("目标不存在");
 			return;
 		}
-		System.Type type = System.Type.GetType(buffType.ToString());
-		Component[] components = sufferer.gameObject.GetComponents(type);
+		System.Type type = System.Type.GetType(buffType.ToString()) ?? System.Type.GetType("ZendaRa.StrategyGameKit." + buffType);
+		Component[] components = type == null ? new Component[0] : sufferer.gameObject.GetComponents(type);
 		if (components.Length > 1)
 		{
 			Debugx.Log("在" + sufferer.gameObject.name + "身上找到了多个类型为" + buffType.ToString() + "的Buff");

@@ -282,7 +282,7 @@ namespace ZendaRa.StrategyGameKit
                 instanceId = targetSkeleton.Character.Extension.InstanceId;
                 if (targetHashSet.Contains(instanceId))
                 {
-                    return;
+                    continue;
                 }
                 else {
                     targetHashSet.Add(instanceId);
@@ -337,6 +337,7 @@ namespace ZendaRa.StrategyGameKit
                     float distance = Mathf.Abs(chPos - targetCharacterHurBoxArray[i].transform.position.x);
                     if (Mathf.Abs(distance - minDistance) < epsilon)
                     {
+                        hurtPosition[childrenCount] = hurtPosition[i];
                         targetCharacterHurBoxArray[childrenCount++] = targetCharacterHurBoxArray[i];
                     }
                 }
