@@ -20,7 +20,7 @@ public class AttackButtonControl : ZendaRa.StrategyGameKit.BaseInput {
             item.transform.SetParent(parentTran);
             item.transform.localScale = Vector3.one;
             item.GetComponent<RectTransform>().anchoredPosition = new Vector3(i * 140+60, 0, 0);
-            item.GetComponent<CombatPlayerItem>().Init(i,OnClickSkillButton);
+            item.GetComponent<ZendaRa.CombatPlayerItem>().Init(i,OnClickSkillButton);
         }
 
         normalBtn.onClick.AddListener(OnClickNormalButton);

@@ -840,7 +840,7 @@ public class Character_Extension : MonoBehaviour///纯拓展，外部不耦合
         }
     }
 
-    public void Translate(float x, float y, bool applyYTransformsInWorldSpace)
+    public void Translate(float x, float y, bool applyYTransformsInWorldSpace = false)
     {
         //先写死sky，sky不处于地面y轴限制，角色只能处于sky的y轴移动范围中
         if (Character.State != CharacterState.BEAT_UP && !IsLeaderPlayer)

@@ -193,7 +193,7 @@ public class FightSceneManager : MonoBehaviour
 
         if (!PlayerPrefs.HasKey(KeyCenter.FIRST_ENTER_GAME))
         {
-            loader.Init("1000");
+            loader.Init(StrategyGameData.Instance.currentStageId = "1000");
         }
         else
         {
@@ -253,9 +253,9 @@ public class FightSceneManager : MonoBehaviour
         int playerListNum = CharacterLoader.Instance.PlayerTeamList.Count;
         for (int i = 1; i < playerListNum; i++)
         {
-            if (!CharacterLoader.Instance.PlayerTeamList[1].Extension.IsLeaderPlayer)
+            if (!CharacterLoader.Instance.PlayerTeamList[i].Extension.IsLeaderPlayer)
             {
-                CharacterLoader.Instance.PlayerTeamList[1].State = CharacterState.DEAD;
+                CharacterLoader.Instance.PlayerTeamList[i].State = CharacterState.DEAD;
             }
         }
     }
@@ -264,7 +264,7 @@ public class FightSceneManager : MonoBehaviour
         int opponentListNum = CharacterLoader.Instance.OpponentTeamList.Count;
         for (int i = 1; i < opponentListNum; i++)
         {
-            CharacterLoader.Instance.OpponentTeamList[1].State = CharacterState.DEAD;
+            CharacterLoader.Instance.OpponentTeamList[i].State = CharacterState.DEAD;
         }
     }
     IEnumerator WaitInit()

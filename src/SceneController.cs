@@ -78,7 +78,7 @@ public class SceneController : MonoBehaviour
                 if (CanReleaseSkill())
                 {
                     string skillId = skillInfo.GetSkillId();
-                    SMEventArgs arg = new MagicSkillEventArgs(skillId, targetPosition);
+                    EventArgs arg = new MagicSkillEventArgs(skillId, targetPosition);
                     Singleton<XJEventManager>.Instance.PostNotification("SKILL_RELEASE", this, arg);
                     Singleton<XJEventManager>.Instance.PostNotification("SKILL_END", this, EventArgs.Empty);
                     isSkillRelease = false;

@@ -9,7 +9,6 @@ namespace ZendaRa.StrategyGameKit
 		private float forwardSpeed;
 		private float backSpeed;
 		private float jumpSpeed;
-		public float groundY;
 		public int JumpStep;
 
 	    private Attacks_Player attacks;
@@ -23,7 +22,6 @@ namespace ZendaRa.StrategyGameKit
 		private PlayerInput playerInput;
 		private BuffInfo buffInfo_PassThrough;
 
-		public bool IsJumping { get; protected set; }
 
 		public bool isAttacking;
 

@@ -1,0 +1,8 @@
+/// <summary>
+/// 阵营：我方或敌方
+/// </summary>
+public enum TeamType
+{
+    Player,
+    Opponent
+}
