@@ -124,8 +124,8 @@ namespace ZendaRa
             {
                 return x;
             }
-            int index = StrategyGameKit.StrategyGameData.Instance.currentGameMode == GameMode.Endless ? 1 : 0;
-            PointConfig pointConfig = FightSceneManager.Instance.PointConfig[Mathf.Min(index, FightSceneManager.Instance.PointConfig.Length - 1)];
+            PointConfig[] pointConfigs = FightSceneManager.Instance.PointConfig;
+            PointConfig pointConfig = StrategyGameKit.StrategyGameData.Instance.currentGameMode == GameMode.Endless && pointConfigs.Length > 1 ? pointConfigs[1] : pointConfigs[0];
             float halfWidth = ScreenWidthInWorld / 2f;
             float min = pointConfig.MoveRange_X_Min + halfWidth;
             float max = pointConfig.MoveRange_X_Max - halfWidth;

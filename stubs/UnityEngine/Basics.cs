@@ -208,6 +208,13 @@ namespace UnityEngine
         public static int height = 768;
     }
 
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message)
+        {
+        }
+    }
+
     public static class Debug
     {
         public static Action<string> sink = Console.WriteLine;

@@ -62,6 +62,11 @@ namespace UnityEngine
             return owner.GetComponents<T>();
         }
 
+        public Component[] GetComponents(Type type)
+        {
+            return owner.GetComponents(type);
+        }
+
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>(false);

@@ -529,6 +529,7 @@ namespace UnityEngine
         public static float Cos(float f) => MathF.Cos(f);
         public static float Tan(float f) => MathF.Tan(f);
         public static float Atan(float f) => MathF.Atan(f);
+        public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     }
 
     public static class Random
