@@ -5,24 +5,43 @@ using UnityEngine;
 namespace ZendaRa.StrategyGameKit
 {
     /// <summary>
-    /// 角色。数据与功能在 Character_Extension 上，这里是每帧的驱动：
-    /// AI决策 → 攻击请求 → 按 State 切换移动器（ForceMaintainControl 时保持）→ DoMove → 动画 → Extension.DoUpdate
+    /// 角色。数据与功能在 Character_Extension 上，这里负责状态与移动器：
+    /// 设置 State 时立即切换到该状态的移动器（当前移动器 ForceMaintainControl 时保持，死亡、击飞、冰冻、眩晕除外），
+    /// 每帧：重新尝试切换 → AI决策 → 攻击请求 → DoMove → 动画 → Extension.DoUpdate
     /// </summary>
     public class Character : PoolObject, IMob, IStrategy
     {
         private Character_Extension extension;
         private Movement currentMovement;
 
+        private CharacterState state;
+
         /// <summary>
         /// 由 Extension.Init 直接指定的移动器，下一次更新时才获得控制权
         /// </summary>
         private bool movementAssigned;
-        private bool hasAnimation;
+
+        /// <summary>
+        /// 指定移动器之后是否有人请求过状态
+        /// </summary>
+        private bool stateRequested;
+
+        /// <summary>
+        /// 正在切换移动器（切换中设置的状态在切换完成后再处理）
+        /// </summary>
+        private bool switching;
+
+        private Movement animatedMovement;
         private AnimationState lastAnimationState;
 
         private Vector2 velocity;
         private Vector2 previousVelocity;
         private int lastFacedDirection;
+
+        /// <summary>
+        /// 一次状态请求最多连续切换的次数（移动器在交接时又改变状态）
+        /// </summary>
+        private const int MAX_SWITCH_PER_REQUEST = 4;
 
         public event EventHandler<AnimationEventArgs> ChangeAnimationState;
 
@@ -48,9 +67,21 @@ namespace ZendaRa.StrategyGameKit
         }
 
         /// <summary>
-        /// 请求的状态，下一次更新时切换到对应的移动器
+        /// 请求的状态，设置时切换到对应的移动器
         /// </summary>
-        public CharacterState State { get; set; }
+        public CharacterState State
+        {
+            get { return state; }
+            set
+            {
+                state = value;
+                stateRequested = true;
+                if (!switching && !movementAssigned && currentMovement != null)
+                {
+                    ApplyState();
+                }
+            }
+        }
 
         /// <summary>
         /// 当前掌握控制权的移动器
@@ -62,6 +93,7 @@ namespace ZendaRa.StrategyGameKit
             {
                 currentMovement = value;
                 movementAssigned = true;
+                stateRequested = false;
             }
         }
 
@@ -230,23 +262,28 @@ namespace ZendaRa.StrategyGameKit
                 return;
             }
 
-            bool movementChanged = false;
-
             //出场时 Extension.Init 直接指定的移动器
             if (movementAssigned)
             {
                 movementAssigned = false;
-                movementChanged = true;
-                State = currentMovement.CharacterState;
+                if (!stateRequested)
+                {
+                    state = currentMovement.CharacterState;
+                }
+                switching = true;
                 currentMovement.GainingControl();
+                switching = false;
+                animatedMovement = null;
             }
 
-            //死亡之后只播放死亡
-            if (!(Extension.IsDead && currentMovement == Extension.DeathMovement))
+            //上一帧保持控制的移动器可能已经放手
+            ApplyState();
+
+            if (!Extension.IsDead)
             {
                 //AI决策
                 AI ai = Extension.AI;
-                if (ai != null && !Extension.IsDead && ai.Sense() && ai.UpdateTimer())
+                if (ai != null && ai.Sense() && ai.UpdateTimer())
                 {
                     State = ai.Decide();
                 }
@@ -257,28 +294,19 @@ namespace ZendaRa.StrategyGameKit
                     && (!currentMovement.ForceMaintainControl() || currentMovement is JumpMovement))
                 {
                     SwitchMovement(attacks);
-                    State = CharacterState.ATTACK;
-                    movementChanged = true;
+                    state = CharacterState.ATTACK;
                     attacks.Attack();
-                }
-
-                //状态 → 移动器
-                Movement desired = FindMovement(State);
-                if (desired != null && desired != currentMovement
-                    && (!currentMovement.ForceMaintainControl() || BreaksControl(State)))
-                {
-                    SwitchMovement(desired);
-                    movementChanged = true;
+                    ApplyState();
                 }
             }
 
             currentMovement.DoMove();
 
-            //动画
+            //动画：移动器或其动画状态改变时通知
             AnimationState animationState = currentMovement.AnimationState;
-            if (movementChanged || !hasAnimation || animationState != lastAnimationState)
+            if (currentMovement != animatedMovement || animationState != lastAnimationState)
             {
-                hasAnimation = true;
+                animatedMovement = currentMovement;
                 lastAnimationState = animationState;
                 if (ChangeAnimationState != null)
                 {
@@ -289,11 +317,39 @@ namespace ZendaRa.StrategyGameKit
             Extension.DoUpdate();
         }
 
+        /// <summary>
+        /// 切换到当前状态对应的移动器（切换过程中状态又变了就继续切换）
+        /// </summary>
+        private void ApplyState()
+        {
+            for (int i = 0; i < MAX_SWITCH_PER_REQUEST; i++)
+            {
+                Movement desired = FindMovement(state);
+                if (desired == null || desired == currentMovement)
+                {
+                    return;
+                }
+                if (currentMovement.ForceMaintainControl() && !BreaksControl(state))
+                {
+                    return;
+                }
+                SwitchMovement(desired);
+            }
+        }
+
         private void SwitchMovement(Movement movement)
         {
-            currentMovement.LosingControl();
-            currentMovement = movement;
-            movement.GainingControl();
+            switching = true;
+            try
+            {
+                currentMovement.LosingControl();
+                currentMovement = movement;
+                movement.GainingControl();
+            }
+            finally
+            {
+                switching = false;
+            }
         }
 
         private Movement FindMovement(CharacterState state)

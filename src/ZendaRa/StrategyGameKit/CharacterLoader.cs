@@ -62,6 +62,11 @@ namespace ZendaRa.StrategyGameKit
 
         private StageData stageData;
 
+        /// <summary>
+        /// 本帧死亡的角色，帧末离开队伍（遍历队伍时杀死角色不会改动列表）
+        /// </summary>
+        private List<Character> deadList = new List<Character>();
+
         void Awake()
         {
             Instance = this;
@@ -94,6 +99,7 @@ namespace ZendaRa.StrategyGameKit
             stageData = StrategyGameData.Instance.stageDataConfig.stageDataDictionary[stageId];
             PlayerTeamList.Clear();
             OpponentTeamList.Clear();
+            deadList.Clear();
         }
 
         /// <summary>
@@ -283,14 +289,26 @@ namespace ZendaRa.StrategyGameKit
             return character;
         }
 
+        private void OnCharacterDead(object sender, EventArgs e)
+        {
+            deadList.Add((Character)sender);
+        }
+
         /// <summary>
         /// 死亡的角色离开队伍
         /// </summary>
-        private void OnCharacterDead(object sender, EventArgs e)
+        void LateUpdate()
         {
-            Character character = (Character)sender;
-            PlayerTeamList.Remove(character);
-            OpponentTeamList.Remove(character);
+            for (int i = 0; i < deadList.Count; i++)
+            {
+                //同一帧又从对象池出场的不算
+                if (deadList[i].Extension.IsDead || deadList[i].isPooled)
+                {
+                    PlayerTeamList.Remove(deadList[i]);
+                    OpponentTeamList.Remove(deadList[i]);
+                }
+            }
+            deadList.Clear();
         }
     }
 }

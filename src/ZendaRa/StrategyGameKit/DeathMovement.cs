@@ -15,5 +15,13 @@ namespace ZendaRa.StrategyGameKit
             characterState = CharacterState.DEAD;
             return base.Init(character);
         }
+
+        /// <summary>
+        /// 死亡之后不再交出控制权
+        /// </summary>
+        public override bool ForceMaintainControl()
+        {
+            return character.Extension.IsDead;
+        }
     }
 }
