@@ -344,6 +344,8 @@ namespace ZendaRa.StrategyGameKit
             {
                 currentMovement.LosingControl();
                 currentMovement = movement;
+                //换过移动器，本帧末重新通知动画（哪怕又换回原来的）
+                animatedMovement = null;
                 movement.GainingControl();
             }
             finally
