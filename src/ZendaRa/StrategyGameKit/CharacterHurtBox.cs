@@ -158,15 +158,15 @@ namespace ZendaRa.StrategyGameKit
         }
 
         /// <summary>
-        /// 击飞移动器每帧上移BlastVelocityRemain，并每帧减去 重力×帧时间×重力倍率；
-        /// 取初速度 √(2·每帧减速·高度) 使最高点正好是 height
+        /// 击飞移动器每帧先把BlastVelocityRemain减去 a = 重力×帧时间×重力倍率，再上移BlastVelocityRemain；
+        /// 上升总量 v²/(2a) − v/2 = height，取初速度 v = (a + √(a² + 8a·height)) / 2
         /// </summary>
         private float BlastUpVelocity(BlastUpMovement blastUpMovement, float height)
         {
             BlastUpMovement_Common common = blastUpMovement as BlastUpMovement_Common;
             float gravityScale = common != null ? common.GravityScale : 0.1f;
             float deceleration = Mathf.Abs(Physics2D.gravity.y) * Time.deltaTime * gravityScale;
-            return Mathf.Sqrt(2f * deceleration * Mathf.Max(0f, height));
+            return (deceleration + Mathf.Sqrt(deceleration * deceleration + 8f * deceleration * Mathf.Max(0f, height))) / 2f;
         }
     }
 }
