@@ -80,16 +80,17 @@ namespace ZendaRa.StrategyGameKit
                 }
             }
 
-            // 基地和霸体不会被击退、击飞，也不进入受击硬直
-            bool superArmor = target.IsBase || target.ContainsBuff(BuffType.Buff_SuperArmor);
+            // 基地和霸体不会被击退、击飞；霸体和免疫硬直不进入受击状态
+            bool superArmor = target.ContainsBuff(BuffType.Buff_SuperArmor);
+            bool immovable = target.IsBase || superArmor;
             bool blastingUp = target.BlastUpMovement != null && character.CurrentMovement == target.BlastUpMovement && !character.Grounded;
 
-            if (!superArmor && damageBoxData.targetShift > 0f)
+            if (!immovable && damageBoxData.targetShift > 0f)
             {
                 character.PushCharacter(damageBoxData.targetShift, damageBoxData.targetShiftTime, direction);
             }
 
-            if (!superArmor && damageBoxData.canBlastUp && target.BlastUpMovement != null)
+            if (!immovable && damageBoxData.canBlastUp && target.BlastUpMovement != null)
             {
                 target.BlastUpMovement.BlastVelocityRemain = BlastUpVelocity(target.BlastUpMovement, damageBoxData.blastUpHeigh);
                 character.State = CharacterState.BEAT_UP;
