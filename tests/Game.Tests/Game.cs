@@ -36,9 +36,31 @@ namespace Game.Tests
             return new Game(Dir, "Boot", before);
         }
 
+        public Game RestartHome()
+        {
+            return Restart(() => UnityEngine.PlayerPrefs.SetInt(ZendaRa.KeyCenter.FIRST_ENTER_GAME, 1));
+        }
+
         public void Run(params string[] commands)
         {
             foreach (var c in commands) Host.Run(c);
+        }
+
+        // A later start of the same player, after the tutorial.
+        public static Game Home()
+        {
+            return new Game(before: () => UnityEngine.PlayerPrefs.SetInt(ZendaRa.KeyCenter.FIRST_ENTER_GAME, 1));
+        }
+
+        public string Screen
+        {
+            get { return Host.Show(); }
+        }
+
+        // The text an object shows, as the screen prints it.
+        public string Text(string path)
+        {
+            return Host.Find(path).GetComponent<UnityEngine.UI.Text>().text;
         }
 
         public bool Logged(string text)
