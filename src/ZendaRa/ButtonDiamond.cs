@@ -60,7 +60,7 @@ namespace ZendaRa
                     button.enabled = false;
                     button.image.sprite = global::WarriorGameData.Instance.UISpriteArray.mySprites[0];
                     this.coinText.color = Color.white;
-                    this.coinDescribeText.color = Color.white;
+                    this.coinDescribeText.GetComponent<XJText>().ChangeFontColor(Color.white);
                     this.coinText.gameObject.SetActive(false);
                     this.coinImg.gameObject.SetActive(false);
                     this.coinDescribeText.text = LTLocalization.GetText("21");

@@ -2,8 +2,9 @@
  * One character type (the hero, the base or a unit) as the data asset describes it. Level and
  * Unlock are also saved per character in a protobuf file "CharacterData_<Id>", the way AttackData
  * saves its level and unlock state, so upgrades and unlocks survive a restart. Init also gathers
- * the character's growth levels from the growth config into growList (ordered by level), so
- * StrategyGameData must initialize characterGrowDataConfig before characterDataConfig.
+ * the character's growth levels from the growth config into growList (ordered by level, from
+ * "002" on: "001" is LV.1, the character's own values), so StrategyGameData must initialize
+ * characterGrowDataConfig before characterDataConfig.
  */
 using System;
 using System.Collections.Generic;
@@ -58,7 +59,8 @@ public class CharacterData : XJProtobufHelper
     public string deathTone;
 
     /// <summary>
-    /// Growth levels of this character, index 0 being level 1. Filled by Init from
+    /// Growth levels of this character: growList[Level - 1] holds the values at Level, i.e. grow
+    /// level Level + 1 (UpgradeCoreView's "998" + (Level + 2) is the next one). Filled by Init from
     /// StrategyGameData.characterGrowDataConfig when the asset leaves it empty.
     /// </summary>
     public List<CharacterGrowData> growList;
@@ -102,7 +104,7 @@ public class CharacterData : XJProtobufHelper
         if (growList.Count == 0)
         {
             growList = StrategyGameData.Instance.characterGrowDataConfig.characterGrowDataList
-                .Where(gd => gd.characterId == Id)
+                .Where(gd => gd.characterId == Id && gd.level != "001")
                 .OrderBy(gd => gd.level, StringComparer.Ordinal)
                 .ToList();
         }
