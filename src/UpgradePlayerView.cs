@@ -74,7 +74,7 @@ public class UpgradePlayerView : BaseView
         //满级：只留金币按钮显示满级
         if (level == characterData.growList.Count)
         {
-            up_after.localScale = Vector3.zero;
+            up_after.gameObject.SetActive(false);
             btn_coinUpgrade.Init(characterData.zendaRaObject, Success, true);
             btn_videoUpgrade.transform.parent.gameObject.SetActive(false);
             btn_diamondUpgrade.transform.parent.gameObject.SetActive(false);
