@@ -139,7 +139,7 @@ namespace ZendaRa
 
 		public void OnPurchaseFailed (Product product, PurchaseFailureReason p)
 		{
-			Singleton<XJEventManager>.Instance.PostNotification("iap_event", this, new IapEventArgs(false, product.definition.id));
+			Singleton<XJEventManager>.Instance.PostNotification("iap_event", this, new IapEventArgs(false, iapKeyToIapIdDictionary[product.definition.id]));
 		}
 
 		private bool IsInitialized ()

@@ -7,4 +7,8 @@ using System;
 public class FirstPurchaseData
 {
     public string id;
+
+    public int goldCount;
+
+    public int diamondCount;
 }
