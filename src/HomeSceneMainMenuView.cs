@@ -253,6 +253,17 @@ public class HomeSceneMainMenuView : BaseView
     }
 
     /// <summary>
+    /// 评价弹窗（签到满四天后，且未勾选不再提示）
+    /// </summary>
+    private void RateUs()
+    {
+        if (ZendaRaFramework.Instance.AllowRateusPopup)
+        {
+            ContextManager.Instance.Push(new RateUsContext());
+        }
+    }
+
+    /// <summary>
     /// 刷新经验等数据
     /// </summary>
     private void RefreshplayerInfo()
@@ -306,12 +317,14 @@ public class HomeSceneMainMenuView : BaseView
                 break;
             //主界面
             case EnterHomeSceneMode.HomeView:
+                RateUs();
                 break;
             //地图界面
             case EnterHomeSceneMode.HomeView_Map:
                 ContextManager.Instance.Push(new ChooseContext());
                 break;
             default:
+                RateUs();
                 break;
         }
         RefreshplayerInfo();

@@ -296,6 +296,7 @@ namespace ZendaRa
         public void SetDontShowAds()
         {
             PlayerPrefs.SetInt(ShowAdsKey,0);
+            adsDisable = true;
         }
 
         /// <summary>
