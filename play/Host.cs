@@ -1,5 +1,5 @@
 // The host's part of a Unity player: it loads the first scene, runs frames, turns typed commands into input
-// and prints the screen. Commands: click|down|up|enter|exit|tap <path>, key <KeyCode>, wait <seconds>, show, quit.
+// and prints the screen. Commands: click|down|up|enter|exit|tap <path>, key|hold|release <KeyCode>, wait <seconds>, show, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -59,6 +59,8 @@ namespace Play
                     case "quit": Application.Quit(); return;
                     case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); return;
                     case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); return;
+                    case "hold": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
+                    case "release": Input.ReleaseKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                     case "click": EventSystem.Send<IPointerClickHandler>(Find(arg), (h, e) => h.OnPointerClick(e)); break;
                     case "down": EventSystem.Send<IPointerDownHandler>(Find(arg), (h, e) => h.OnPointerDown(e)); break;
                     case "up": EventSystem.Send<IPointerUpHandler>(Find(arg), (h, e) => h.OnPointerUp(e)); break;
@@ -131,9 +133,16 @@ namespace Play
             }
             foreach (var go in objects.Where(g => !PathOf(g).StartsWith("UIRoot")))
             {
-                if (go.GetComponent<Renderer>() == null) continue;
+                var skeleton = go.GetComponent<Spine.Unity.SkeletonAnimation>();
+                var text = go.GetComponent<Text>();
+                var image = go.GetComponent<Image>();
+                if (go.GetComponent<Renderer>() == null && skeleton == null && text == null && image == null) continue;
                 var p = go.transform.position;
-                sb.Append(PathOf(go)).Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.00}, {1:0.00})", p.x, p.y)).AppendLine();
+                sb.Append(PathOf(go)).Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.00}, {1:0.00})", p.x, p.y));
+                if (skeleton != null) sb.Append(' ').Append(skeleton.AnimationName);
+                if (text != null && text.enabled) sb.Append(" \"").Append(text.text).Append('"');
+                if (image != null && image.fillAmount < 1f) sb.Append(" fill ").Append(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+                sb.AppendLine();
             }
             return sb.ToString().TrimEnd();
         }

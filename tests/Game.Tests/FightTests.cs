@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using ZendaRa;
+using ZendaRa.StrategyGameKit;
+
+namespace Game.Tests
+{
+    public class FightTests
+    {
+        // The fight test scene after the tutorial: stage currentStageId ("1001") of the data.
+        static Game TestFight()
+        {
+            return new Game(scene: "FightScene_Test", before: () => PlayerPrefs.SetInt(KeyCenter.FIRST_ENTER_GAME, 1));
+        }
+
+        // A stage started as the level dialog starts it.
+        static Game Stage(string stageId)
+        {
+            var game = Game.Home();
+            StrategyGameData.Instance.currentStageId = stageId;
+            StrategyGameData.Instance.currentGameMode = GameMode.MainMission;
+            SMSceneManager.Instance.LoadScreen("FightScene");
+            game.Run("wait 2");
+            return game;
+        }
+
+        static Character Hero
+        {
+            get { return FightSceneManager.Instance.MainPlayer; }
+        }
+
+        static List<Character> Enemies
+        {
+            get { return CharacterLoader.Instance.OpponentTeamList.Where(c => !c.Extension.IsBase).ToList(); }
+        }
+
+        static List<string> Posted(params string[] events)
+        {
+            var posted = new List<string>();
+            foreach (var name in events)
+            {
+                Singleton<XJEventManager>.Instance.AddListener(name, (s, e) => posted.Add(name));
+            }
+            return posted;
+        }
+
+        [Fact]
+        public void AStageSpawnsTheBasesTheHeroAndTheFirstWaveAndTheEnemiesWalkTowardsThePlayer()
+        {
+            var game = TestFight();
+            Assert.Equal("", game.Errors);
+            Assert.Contains("PlayerBase(Clone)/Skeleton (-9.00, -1.90) IDLE0", game.Screen);
+            Assert.Contains("EnemyBase(Clone)/Skeleton (9.00, -1.90) IDLE0", game.Screen);
+            Assert.Contains("Player(Clone)/Skeleton (-6.00, -1.90) IDLE0", game.Screen);
+            Assert.Contains("Mx-100(Clone)/Skeleton", game.Screen);
+
+            var first = Enemies[0];
+            float x = first.transform.position.x;
+            game.Run("wait 2");
+            Assert.True(first.transform.position.x < x - 1f);
+        }
+
+        [Fact]
+        public void AMoveAsksForTheGroundMovementButASwingKeepsControlUntilItEnds()
+        {
+            var game = TestFight();
+            game.Run("key M", "hold C", "wait 0.2");
+            Assert.Same(Hero.Extension.Attacks, Hero.CurrentMovement);
+            Assert.Equal(-6f, Hero.transform.position.x);
+
+            game.Run("wait 0.5");
+            Assert.Same(Hero.Extension.GroundMovement, Hero.CurrentMovement);
+            Assert.True(Hero.transform.position.x > -6f);
+        }
+
+        [Fact]
+        public void AJumpLiftsTheHeroAndLandsHimOnTheGround()
+        {
+            var game = TestFight();
+            game.Run("key N", "wait 0.5");
+            Assert.True(Hero.transform.position.y > 1f);
+            Assert.Same(Hero.Extension.JumpMovement, Hero.CurrentMovement);
+
+            game.Run("wait 1.5");
+            Assert.Equal(-1.9f, Hero.transform.position.y, 3);
+            Assert.Same(Hero.Extension.IdleMovement, Hero.CurrentMovement);
+            Assert.False(Hero.Extension.ContainsBuff(BuffType.Buff_PassThrough));
+        }
+
+        [Fact]
+        public void ASwingTakesTheAttackTimesTheRateLessTheDefenceAndAKillGivesRage()
+        {
+            var game = TestFight();
+            var enemy = Enemies[0];
+            enemy.transform.position = Hero.transform.position + new Vector3(1.5f, 0f, 0f);
+            float blood = enemy.Extension.Blood;
+            game.Run("key M", "wait 0.3");
+            Assert.Equal(blood - (20f * 1f - 1f), enemy.Extension.Blood);
+            Assert.Contains("\"-19\"", game.Screen);
+
+            float rage = FightSceneManager.Instance.PlayerRage.CurrentRealRage;
+            enemy.Extension.SetBlood(1f, false);
+            game.Run("key M", "wait 0.5");
+            Assert.True(enemy.Extension.IsDead);
+            Assert.Equal(rage + enemy.Extension.NPCData.rageProvide, FightSceneManager.Instance.PlayerRage.CurrentRealRage);
+            Assert.DoesNotContain(enemy, CharacterLoader.Instance.OpponentTeamList);
+        }
+
+        [Fact]
+        public void AnArchersArrowFliesToTheHeroAndTakesHisBlood()
+        {
+            var game = Stage("1003");
+            var hits = new List<float>();
+            Hero.Extension.CharacterHurtBox.ChangeHPEvent += (s, e) => hits.Add(e.changeValue);
+            var archer = Enemies.First(c => c.CharacterData.Id == "101");
+            foreach (var other in Enemies.Where(c => c != archer)) other.transform.position = new Vector3(9.5f, -1.9f, 0f);
+            archer.transform.position = Hero.transform.position + new Vector3(4f, 0f, 0f);
+            game.Run("wait 2");
+            Assert.Contains(10f - 5f, hits);
+        }
+
+        [Fact]
+        public void TheEnemyBaseDiesByTheHerosSwingAndTheFightIsWon()
+        {
+            var game = TestFight();
+            var posted = Posted("CHARACTER_DEAD", "GAME_WIN", "GAME_FAIL");
+            var enemyBase = FightSceneManager.Instance.EnemyBase;
+            enemyBase.Extension.SetBlood(5f, false);
+            Hero.transform.position = enemyBase.transform.position - new Vector3(1.5f, 0f, 0f);
+            game.Run("key M", "wait 0.3");
+            Assert.Equal(new[] { "CHARACTER_DEAD", "GAME_WIN" }, posted.OrderBy(p => p));
+            Assert.True(FightSceneManager.Instance.GameEnd);
+            Assert.Contains("GAME_WIN", game.Host.Log);
+
+            int spawned = CharacterLoader.Instance.OpponentTeamList.Count;
+            game.Run("wait 12");
+            Assert.True(CharacterLoader.Instance.OpponentTeamList.Count <= spawned);
+        }
+
+        [Fact]
+        public void TheHeroDiesAtNoBloodAndTheFightIsLost()
+        {
+            var game = TestFight();
+            var posted = Posted("CHARACTER_DEAD", "GAME_WIN", "GAME_FAIL");
+            Hero.Extension.SetBlood(1f, false);
+            game.Run("wait 6");
+            Assert.Equal(new[] { "CHARACTER_DEAD", "GAME_FAIL" }, posted.Take(2).OrderBy(p => p));
+            Assert.True(Hero.Extension.IsDead);
+            Assert.Equal("", game.Errors);
+        }
+
+        [Fact]
+        public void ARollMakesTheHeroInvincibleForTheRollTimeOnly()
+        {
+            var game = TestFight();
+            game.Run("key C", "key C");
+            Assert.True(Hero.Extension.ContainsBuff(BuffType.Buff_Invincible));
+            Assert.False(Hero.Extension.Collider2D.enabled);
+
+            game.Run("wait 0.4");
+            Assert.False(Hero.Extension.ContainsBuff(BuffType.Buff_Invincible));
+            Assert.True(Hero.Extension.Collider2D.enabled);
+        }
+    }
+}
