@@ -40,6 +40,11 @@ namespace ZendaRa.StrategyGameKit
             {
                 character = GetComponentInParent<Character>();
             }
+            // 只展示模型时（如解锁界面）没有角色
+            if (character == null)
+            {
+                return;
+            }
             character.ChangeAnimationState += AnimationStateChanged;
             if (skeletonAnimation == null)
             {
