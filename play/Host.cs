@@ -1,5 +1,6 @@
 // The host's part of a Unity player: it loads the first scene, runs frames, turns typed commands into input
-// and prints the screen. Commands: click|down|up|enter|exit|tap <path>, key|hold|release <KeyCode>, wait <seconds>, show, quit.
+// and prints the screen. Commands: click|down|up|enter|exit|tap <path>, drag <path> to <path>, key|hold|release <KeyCode>,
+// wait <seconds>, show, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -67,6 +68,7 @@ namespace Play
                     case "enter": EventSystem.Send<IPointerEnterHandler>(Find(arg), (h, e) => h.OnPointerEnter(e)); break;
                     case "exit": EventSystem.Send<IPointerExitHandler>(Find(arg), (h, e) => h.OnPointerExit(e)); break;
                     case "tap": Tap(Find(arg)); return;
+                    case "drag": Drag(arg); return;
                     default: print?.Invoke("unknown command: " + parts[0]); return;
                 }
                 Engine.Frame();
@@ -87,12 +89,34 @@ namespace Play
 
         void Tap(GameObject target)
         {
-            var collider = target.GetComponent<Collider2D>();
-            var point = collider != null ? target.transform.TransformPoint(collider.offset) : target.transform.position;
-            Input.PressMouse(Camera.main.WorldToScreenPoint(point));
+            Input.PressMouse(ScreenPoint(target));
             Engine.Frame();
             Input.ReleaseMouse();
             Engine.Frame();
+        }
+
+        // A finger pressed on one object, moved over another for half a second and lifted there.
+        void Drag(string arg)
+        {
+            int cut = arg.IndexOf(" to ", StringComparison.Ordinal);
+            if (cut < 0) throw new ArgumentException("drag <path> to <path>");
+            GameObject from = Find(arg.Substring(0, cut).Trim()), to = Find(arg.Substring(cut + 4).Trim());
+            Input.PressMouse(ScreenPoint(from));
+            EventSystem.Send<IPointerDownHandler>(from, (h, e) => h.OnPointerDown(e));
+            Engine.Frame();
+            Input.mousePosition = ScreenPoint(to);
+            Wait(0.5f);
+            Input.mousePosition = ScreenPoint(to);
+            Input.ReleaseMouse();
+            EventSystem.Send<IPointerUpHandler>(from, (h, e) => h.OnPointerUp(e));
+            Engine.Frame();
+        }
+
+        static Vector3 ScreenPoint(GameObject target)
+        {
+            var collider = target.GetComponent<Collider2D>();
+            var point = collider != null ? target.transform.TransformPoint(collider.offset) : target.transform.position;
+            return Camera.main.WorldToScreenPoint(point);
         }
 
         public static string PathOf(GameObject go)

@@ -252,6 +252,8 @@ public class SceneController : MonoBehaviour
             colliderObj.GetComponent<BoxCollider2D>().size = colliderSize;
             colliderObj.GetComponent<BoxCollider2D>().offset = colliderOffset;
         }
+        //预览特效没有赋给 moveObject，以技能碰撞框（带预览粒子）兼作预览
+        moveObject = colliderObj;
     }
 
     private void GenerateSkySkillEffect()
@@ -277,6 +279,8 @@ public class SceneController : MonoBehaviour
             colliderObj.GetComponent<BoxCollider2D>().size = colliderSize;
             colliderObj.GetComponent<BoxCollider2D>().offset = colliderOffset;
         }
+        //预览特效没有赋给 moveObject，以技能碰撞框（带预览粒子）兼作预览
+        moveObject = colliderObj;
     }
 
     IEnumerator GenerateSkillRreview(float duration)

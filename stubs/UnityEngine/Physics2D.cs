@@ -115,7 +115,8 @@ namespace UnityEngine
             touching = now;
             var nowKeys = new HashSet<long>(now.Select(p => p.key));
             var beforeKeys = new HashSet<long>(before.Select(p => p.key));
-            foreach (var p in before.Where(p => !nowKeys.Contains(p.key)))
+            // A destroyed collider leaves without a callback: its object can no longer be read.
+            foreach (var p in before.Where(p => !nowKeys.Contains(p.key) && p.a.Alive && p.b.Alive))
             {
                 Send(p.a, "OnTriggerExit2D", p.b);
                 Send(p.b, "OnTriggerExit2D", p.a);

@@ -133,11 +133,11 @@ namespace Game.Tests
             game.Run("key M", "wait 0.3");
             Assert.Equal(new[] { "CHARACTER_DEAD", "GAME_WIN" }, posted.OrderBy(p => p));
             Assert.True(FightSceneManager.Instance.GameEnd);
-            Assert.Contains("GAME_WIN", game.Host.Log);
 
             int spawned = CharacterLoader.Instance.OpponentTeamList.Count;
             game.Run("wait 12");
             Assert.True(CharacterLoader.Instance.OpponentTeamList.Count <= spawned);
+            Assert.Contains("UIRoot/WinView", game.Screen);
         }
 
         [Fact]
