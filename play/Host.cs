@@ -121,12 +121,15 @@ namespace Play
                 var text = go.GetComponent<Text>();
                 var button = go.GetComponent<Button>();
                 var image = go.GetComponent<Image>();
-                if (text == null && button == null && image == null) continue;
+                var skeleton = go.GetComponent<Spine.Unity.SkeletonAnimation>();
+                if (text == null && button == null && image == null && skeleton == null) continue;
                 sb.Append(PathOf(go));
                 if (text != null && text.enabled) sb.Append(" \"").Append(text.text).Append('"');
                 if (button != null) sb.Append(button.interactable && button.enabled ? " [button]" : " [button off]");
                 if (image != null && image.enabled && image.sprite != null) sb.Append(" <").Append(image.sprite.name).Append('>');
                 if (image != null && image.fillAmount < 1f) sb.Append(" fill ").Append(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+                if (image != null && image.color != Color.white) sb.Append(string.Format(CultureInfo.InvariantCulture, " tint {0:0.00},{1:0.00},{2:0.00},{3:0.00}", image.color.r, image.color.g, image.color.b, image.color.a));
+                if (skeleton != null) sb.Append(" (").Append(skeleton.AnimationName).Append(')');
                 sb.AppendLine();
             }
             foreach (var go in objects.Where(g => !PathOf(g).StartsWith("UIRoot")))

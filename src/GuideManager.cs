@@ -105,7 +105,7 @@ public class GuideManager : MonoBehaviour
 
         if (e.guideData.NextID == "12001" || e.guideData.NextID == "18001" || e.guideData.NextID == "21002" || e.guideData.NextID == "15001")
         {
-            Singleton<XJEventManager>.Instance.PostNotification("GUIDE_EVENT_BLOCK", this, new GuideEvent(e.guideData.ID));
+            Singleton<XJEventManager>.Instance.PostNotification("GUIDE_EVENT_BLOCK", this, new GuideEvent(e.guideData));
             return;
         }
         if (e.GuideId == "99999")

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using ZendaRa;
 using ZendaRa.StrategyGameKit;
 
-// 新手引导界面：显示当前引导步骤，点击后结束此步骤
+// 新手引导界面：把引导按钮放在本步骤要点击的区域（guideData.AreaName）上，点击后结束此步骤
 public class GuideView_ : MonoBehaviour
 {
     public static GuideView_ Instance;
@@ -16,8 +16,16 @@ public class GuideView_ : MonoBehaviour
 
     void Start()
     {
-        transform.SetParent(GameObject.FindGameObjectWithTag("UIRoot").transform, false);
-        transform.Find("Button").GetComponent<Button>().onClick.AddListener(OnClickEnd);
+        Transform uiRoot = GameObject.FindGameObjectWithTag("UIRoot").transform;
+        transform.SetParent(uiRoot, false);
+        Transform button = transform.Find("Button");
+        button.GetComponent<Button>().onClick.AddListener(OnClickEnd);
+
+        Transform area = FindArea(uiRoot, guideData.AreaName);
+        if (area != null)
+        {
+            button.position = area.position;
+        }
     }
 
     void OnDestroy()
@@ -26,6 +34,29 @@ public class GuideView_ : MonoBehaviour
         {
             Instance = null;
         }
+    }
+
+    // 界面中最深一层同名的物体（地图 map1 下的区域 map1 优先于地图本身）
+    Transform FindArea(Transform parent, string areaName)
+    {
+        Transform found = null;
+        foreach (Transform child in parent)
+        {
+            if (child == transform)
+            {
+                continue;
+            }
+            if (child.name == areaName)
+            {
+                found = child;
+            }
+            Transform inner = FindArea(child, areaName);
+            if (inner != null)
+            {
+                found = inner;
+            }
+        }
+        return found;
     }
 
     void OnClickEnd()

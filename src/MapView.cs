@@ -12,7 +12,7 @@ public class MapView : BaseView
     public static MapView Instance;
 
     private Color coverColor = new Color(90f / 255f, 90f / 255f, 90f / 255f);
-    private Color originalColor;
+    private Color originalColor = Color.white;
 
     [HideInInspector]
     public bool isStopRaycast;
