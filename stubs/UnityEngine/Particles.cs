@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's particle systems, animators and gizmos: they keep their state; nothing is drawn.
+// Stand-in for the Unity engine's particle systems, animators, gizmos and immediate-mode GUI: they keep their state; nothing is drawn.
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
@@ -64,6 +64,13 @@ namespace UnityEngine
         public static Color color = Color.white;
 
         public static void DrawLine(Vector3 from, Vector3 to)
+        {
+        }
+    }
+
+    public static class GUI
+    {
+        public static void Label(Rect position, string text)
         {
         }
     }

@@ -297,3 +297,15 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    public static class RectTransformUtility
+    {
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = rect.InverseTransformPoint(cam.ScreenToWorldPoint(screenPoint));
+            return true;
+        }
+    }
+}
