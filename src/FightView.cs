@@ -99,7 +99,7 @@ public class FightView : BaseView
     void Update()
     {
         rageImage.fillAmount = playerRage.CurrentLerpRage / playerRage.RageMax;
-        rageText.text = (int)playerRage.CurrentLerpRage + "/" + playerRage.RageMax;
+        rageText.text = (int)playerRage.CurrentRealRage + "/" + playerRage.RageMax;
     }
 
     private void OnClickPause()
