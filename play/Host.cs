@@ -111,12 +111,12 @@ namespace Play
             throw new ArgumentException(found.Count == 0 ? "no object " + path : "more than one object " + path);
         }
 
-        // The screen as a plain renderer would show it: the UI (under UIRoot or another canvas), then the world's visible objects.
+        // The screen as a plain renderer would show it: the UI (under UIRoot or another canvas; nothing at scale 0), then the world's visible objects.
         public string Show()
         {
             var sb = new StringBuilder();
             var objects = Engine.AllObjects().Where(g => g.activeInHierarchy).ToList();
-            foreach (var go in objects.Where(g => g.GetComponentInParent<Canvas>() != null))
+            foreach (var go in objects.Where(g => g.GetComponentInParent<Canvas>() != null && g.transform.lossyScale.x != 0f))
             {
                 var text = go.GetComponent<Text>();
                 var button = go.GetComponent<Button>();

@@ -50,6 +50,17 @@ namespace ZendaRa.StrategyGameKit
 		public ChapterDataConfig chapterConfig;
 		public GuideDataconfig guideDataConfig;
 
+		/// <summary>
+		/// 界面图片在 WarriorGameData.UISpriteArray.mySprites 中的下标
+		/// </summary>
+		public enum PictureSprite
+		{
+			NewPlayerBg = 6,
+			PlayerBg = 7,
+			NewSkillBg = 8,
+			SkillBg = 9,
+		}
+
 		public override void Init()
 		{
 			base.Init();
