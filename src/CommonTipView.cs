@@ -91,7 +91,7 @@ public class CommonTipView : ZendaRa.BaseView
     private void OnClickConfirm()
     {
         AudioManager.Instance.PlayTone("UI_Click");
-        if (!CommonTipContext.Instance.isWatchAds && !CommonTipContext.Instance.isBuyDiamond)
+        if (!CommonTipContext.Instance.isWatchAds && !CommonTipContext.Instance.isBuyDiamond && !CommonTipContext.Instance.isEndlessAccounts)
         {
             Singleton<ContextManager>.Instance.Push(new AcitivityContext());
         }

@@ -145,6 +145,12 @@ public class FightView : BaseView
 
     private void OnGameFail(object sender, EventArgs e)
     {
+        //无尽模式失败即结算
+        if (StrategyGameData.Instance.currentGameMode == GameMode.Endless)
+        {
+            StartCoroutine(ShowResult(new StatsContext()));
+            return;
+        }
         StartCoroutine(ShowResult(new FailContext()));
     }
 
