@@ -48,6 +48,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void QuickAttackPressesGoOnSwingingAfterTheComboStartsAgain()
+        {
+            var game = TestFight();
+            var late = new List<string>();
+            for (int i = 0; i < 20; i++)
+            {
+                game.Run("click normal", "wait 0.3");
+                if (i >= 16) late.Add(Hero.AnimationBridge.SkeletonAnimation[0].AnimationName);
+            }
+            Assert.Contains(late, name => name.StartsWith("ATTACK"));
+        }
+
+        [Fact]
         public void AStageSpawnsTheBasesTheHeroAndTheFirstWaveAndTheEnemiesWalkTowardsThePlayer()
         {
             var game = TestFight();

@@ -303,15 +303,9 @@ namespace ZendaRa.StrategyGameKit
             currentMovement.DoMove();
 
             //动画：移动器或其动画状态改变时通知
-            AnimationState animationState = currentMovement.AnimationState;
-            if (currentMovement != animatedMovement || animationState != lastAnimationState)
+            if (currentMovement != animatedMovement || currentMovement.AnimationState != lastAnimationState)
             {
-                animatedMovement = currentMovement;
-                lastAnimationState = animationState;
-                if (ChangeAnimationState != null)
-                {
-                    ChangeAnimationState(this, new AnimationEventArgs(animationState, IsLoop(animationState)));
-                }
+                AnnounceAnimation();
             }
 
             Extension.DoUpdate();
@@ -344,13 +338,23 @@ namespace ZendaRa.StrategyGameKit
             {
                 currentMovement.LosingControl();
                 currentMovement = movement;
-                //换过移动器，本帧末重新通知动画（哪怕又换回原来的）
-                animatedMovement = null;
                 movement.GainingControl();
             }
             finally
             {
                 switching = false;
+            }
+            //换过移动器立即通知动画（同一帧内又换回原来的也会重新播放）
+            AnnounceAnimation();
+        }
+
+        private void AnnounceAnimation()
+        {
+            animatedMovement = currentMovement;
+            lastAnimationState = currentMovement.AnimationState;
+            if (ChangeAnimationState != null)
+            {
+                ChangeAnimationState(this, new AnimationEventArgs(lastAnimationState, IsLoop(lastAnimationState)));
             }
         }
 
