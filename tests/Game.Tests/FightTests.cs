@@ -136,6 +136,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFlyingImpFiresAtTheHeroOnTheGround()
+        {
+            var game = Stage("1005");
+            var hits = new List<float>();
+            Hero.Extension.CharacterHurtBox.ChangeHPEvent += (s, e) => hits.Add(e.changeValue);
+            var imp = Enemies.First(c => c.CharacterData.Id == "104");
+            foreach (var other in Enemies.Where(c => c != imp)) other.transform.position = new Vector3(9.5f, -1.9f, 0f);
+            imp.transform.position = Hero.transform.position + new Vector3(3f, 2f, 0f);
+            game.Run("wait 3");
+            Assert.NotEmpty(hits);
+        }
+
+        [Fact]
         public void TheEnemyBaseDiesByTheHerosSwingAndTheFightIsWon()
         {
             var game = TestFight();
