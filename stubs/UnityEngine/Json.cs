@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's JsonUtility and WWW (a real HTTP request, made to this machine only).
+// Stand-in for the Unity engine's JsonUtility and WWW (a real HTTP request, made to this machine only; while one
+// is open, a frame lasts up to 1/45 s of real time, as on the phone, and the game's own timeout decides).
 using System;
 using System.Net.Http;
 using System.Text.Json;
@@ -19,7 +20,8 @@ namespace UnityEngine
 
     public sealed class WWW : CustomYieldInstruction, IDisposable
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        static readonly HttpClient client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
+        static int waitedFrame = -1;
         readonly Task<string> request;
         string failure;
 
@@ -51,7 +53,12 @@ namespace UnityEngine
 
         public bool isDone
         {
-            get { return request.IsCompleted || request.Wait(TimeSpan.FromSeconds(Engine.FrameTime)); }
+            get
+            {
+                if (request.IsCompleted || waitedFrame == Time.frameCount) return request.IsCompleted;
+                waitedFrame = Time.frameCount;
+                return request.Wait(TimeSpan.FromSeconds(Engine.FrameTime));
+            }
         }
 
         public float progress

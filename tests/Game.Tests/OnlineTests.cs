@@ -30,5 +30,25 @@ namespace Game.Tests
                 Game.Server = Game.StartServer();
             }
         }
+
+        [Fact]
+        public void WithAServerThatNeverAnswersTheStartReportsANetworkTimeout()
+        {
+            Game.Server.Close();
+            var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 8787);
+            silent.Start();
+            try
+            {
+                var game = new Game();
+                game.Run("wait 17");
+                Assert.True(game.Logged("NETWORK_TIMEOUT"));
+                Assert.False(game.Logged("SERVER_ERROR"));
+            }
+            finally
+            {
+                silent.Stop();
+                Game.Server = Game.StartServer();
+            }
+        }
     }
 }
