@@ -122,7 +122,11 @@ namespace Play
         public static string PathOf(GameObject go)
         {
             var names = new List<string>();
-            for (var t = go.transform; t != null; t = t.parent) names.Insert(0, t.gameObject.name);
+            for (var t = go.transform.parent; t != null; t = t.parent) names.Insert(0, t.gameObject.name);
+            // An object with active siblings of the same name gets its place among them: CombatSkill(Clone)#2.
+            var siblings = go.transform.parent != null ? go.transform.parent.Cast<Transform>().Select(t => t.gameObject) : Engine.Roots();
+            var same = siblings.Where(g => g.name == go.name && g.activeInHierarchy).ToList();
+            names.Add(same.Count > 1 ? go.name + "#" + (same.IndexOf(go) + 1) : go.name);
             return string.Join("/", names);
         }
 
