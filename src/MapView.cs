@@ -665,6 +665,8 @@ public class MapView : BaseView
                     int index = map7Collider.GetComponent<MapChoose>().mapIndex;
                     ContextManager.Instance.Push(new LevelInfoContext(stageDataList[index].id));
                 }
+                // 关卡信息打开后，引导其开始按钮（12001、15001、18001、21002）
+                XJEventManager.Instance.PostNotification("GUIDE_EVENT_START", this, new GuideEvent(guideEvent.guideData.NextID));
                 break;
             default:
                 break;

@@ -57,9 +57,10 @@ public class WinView : BaseView
         }
         StrategyGameData.Instance.characterDataConfig.characterDataDictionary["1000"].Level = profile.ExpToLevel(profile.Exp);
 
-        //只有打通当前最新的关卡才推进进度，重打旧关卡不会倒退
+        //只有打通当前最新的关卡才推进进度与新手引导（从 11006 起跳过已完成的步骤），重打旧关卡不会倒退
         if (stageId == profile.MainMissionProgress)
         {
+            Singleton<XJEventManager>.Instance.PostNotification("GUIDE_EVENT_START", this, new GuideEvent("11006"));
             if (stageData.nextStageId != "-1")
             {
                 profile.MainMissionProgress = stageData.nextStageId;

@@ -34,7 +34,7 @@ namespace Game.Tests
             get { return CharacterLoader.Instance.OpponentTeamList.Where(c => !c.Extension.IsBase).ToList(); }
         }
 
-        static void WinByTheAttackButton(Game game)
+        internal static void WinByTheAttackButton(Game game)
         {
             var enemyBase = FightSceneManager.Instance.EnemyBase;
             enemyBase.Extension.SetBlood(5f, false);

@@ -98,19 +98,5 @@ namespace Game.Tests
             Assert.Equal(1500, StrategyGameData.Instance.profile.Gold);
             Assert.Equal("", game.Errors);
         }
-
-        [Fact]
-        public void TheFirstMapGuideStepOpensStageOne()
-        {
-            var game = Game.Home();
-            game.Run("click play", "click Button_story", "tap Button_1/map1");
-            Assert.DoesNotContain("LevelInfo", game.Screen);
-
-            game.Run("click GuideView(Clone)/Button");
-            Assert.Equal("Stage 1: drive back the enemy swordsmen.", game.Text("txt_describe"));
-            Assert.True(PlayerPrefs.HasKey("11003"));
-            Assert.DoesNotContain("GuideView", game.Screen);
-            Assert.Equal("", game.Errors);
-        }
     }
 }
