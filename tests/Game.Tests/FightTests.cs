@@ -177,5 +177,17 @@ namespace Game.Tests
             Assert.False(Hero.Extension.ContainsBuff(BuffType.Buff_Invincible));
             Assert.True(Hero.Extension.Collider2D.enabled);
         }
+
+        [Fact]
+        public void ADoubleTapRollsDuringASwingButNotDuringASkill()
+        {
+            var game = TestFight();
+            game.Run("key M", "key C", "key C", "wait 0.1");
+            Assert.Same(Hero.Extension.RollingMovement, Hero.CurrentMovement);
+
+            game = TestFight();
+            game.Run("key H", "wait 0.1", "key C", "key C", "wait 0.1");
+            Assert.Same(Hero.Extension.Attacks, Hero.CurrentMovement);
+        }
     }
 }

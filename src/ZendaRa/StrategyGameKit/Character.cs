@@ -6,7 +6,7 @@ namespace ZendaRa.StrategyGameKit
 {
     /// <summary>
     /// 角色。数据与功能在 Character_Extension 上，这里负责状态与移动器：
-    /// 设置 State 时立即切换到该状态的移动器（当前移动器 ForceMaintainControl 时保持，死亡、击飞、冰冻、眩晕除外），
+    /// 设置 State 时立即切换到该状态的移动器（当前移动器 ForceMaintainControl 时保持，死亡、击飞、冰冻、眩晕及攻击中的翻滚除外），
     /// 每帧：重新尝试切换 → AI决策 → 攻击请求 → DoMove → 动画 → Extension.DoUpdate
     /// </summary>
     public class Character : PoolObject, IMob, IStrategy
@@ -376,7 +376,7 @@ namespace ZendaRa.StrategyGameKit
         }
 
         /// <summary>
-        /// 死亡、击飞、冰冻、眩晕可以打断任何保持控制的移动器（已死亡的除外）
+        /// 死亡、击飞、冰冻、眩晕可以打断任何保持控制的移动器（已死亡的除外），翻滚可以打断攻击
         /// </summary>
         private bool BreaksControl(CharacterState state)
         {
@@ -385,7 +385,8 @@ namespace ZendaRa.StrategyGameKit
                 return false;
             }
             return state == CharacterState.DEAD || state == CharacterState.BEAT_UP
-                || state == CharacterState.BUFF_FROZEN || state == CharacterState.BUFF_DIZZY;
+                || state == CharacterState.BUFF_FROZEN || state == CharacterState.BUFF_DIZZY
+                || (state == CharacterState.ROLLING && currentMovement == Extension.Attacks);
         }
 
         /// <summary>
