@@ -37,7 +37,7 @@ namespace ZendaRa
                 if (attackDataList[i].id == fightCandidateList[index])
                 {
                     //技能Icon精灵
-                    playerIcon.sprite = WarriorGameData.Instance.UISpriteArray.skillIcons[i];
+                    playerIcon.sprite = WarriorGameData.Instance.UISpriteArray.skillIcons[i - 5];
                 }
             }
         }

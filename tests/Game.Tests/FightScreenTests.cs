@@ -11,7 +11,7 @@ namespace Game.Tests
     public class FightScreenTests
     {
         // A player past the tutorial and the guide steps who starts a stage from the map.
-        static Game FromMap(string stageButton = "Button_1/map1", string progress = null)
+        static Game FromMap(string stageButton = "Button_1/map1", string progress = null, string[] magics = null)
         {
             var game = new Game(before: () =>
             {
@@ -20,6 +20,7 @@ namespace Game.Tests
                 PlayerPrefs.SetInt("17001", 1);
             });
             if (progress != null) StrategyGameData.Instance.profile.MainMissionProgress = progress;
+            if (magics != null) StrategyGameData.Instance.fightCandidateConfig.FightMagiCandidateList = magics.ToList();
             game.Run("click play", "click Button_story", "tap " + stageButton, "click LevelInfo/bg/Button", "wait 3");
             return game;
         }
@@ -81,6 +82,14 @@ namespace Game.Tests
             game.Run("wait 2");
             Assert.True(SceneController.Instance.isSkillRelease);
             Assert.Equal("", game.Errors);
+        }
+
+        [Fact]
+        public void TheMagicBarShowsEachChosenMagicsOwnIcon()
+        {
+            var game = FromMap(magics: new[] { "10005", "10006" });
+            Assert.Contains("FightView/magic/skill1/icon <10005>", game.Screen);
+            Assert.Contains("FightView/magic/skill2/icon <10006>", game.Screen);
         }
 
         [Fact]
