@@ -122,30 +122,29 @@ namespace Game.Tests
             Assert.DoesNotContain(enemy, CharacterLoader.Instance.OpponentTeamList);
         }
 
+        // The blood the hero loses in the given time to one enemy of the stage, placed beside him, with the others sent away.
+        static List<float> HitsOnTheHeroBy(string stageId, string characterId, Vector3 offset, string wait)
+        {
+            var game = Stage(stageId);
+            var hits = new List<float>();
+            Hero.Extension.CharacterHurtBox.ChangeHPEvent += (s, e) => hits.Add(e.changeValue);
+            var enemy = Enemies.First(c => c.CharacterData.Id == characterId);
+            foreach (var other in Enemies.Where(c => c != enemy)) other.transform.position = new Vector3(9.5f, -1.9f, 0f);
+            enemy.transform.position = Hero.transform.position + offset;
+            game.Run(wait);
+            return hits;
+        }
+
         [Fact]
         public void AnArchersArrowFliesToTheHeroAndTakesHisBlood()
         {
-            var game = Stage("1003");
-            var hits = new List<float>();
-            Hero.Extension.CharacterHurtBox.ChangeHPEvent += (s, e) => hits.Add(e.changeValue);
-            var archer = Enemies.First(c => c.CharacterData.Id == "101");
-            foreach (var other in Enemies.Where(c => c != archer)) other.transform.position = new Vector3(9.5f, -1.9f, 0f);
-            archer.transform.position = Hero.transform.position + new Vector3(4f, 0f, 0f);
-            game.Run("wait 2");
-            Assert.Contains(10f - 5f, hits);
+            Assert.Contains(10f - 5f, HitsOnTheHeroBy("1003", "101", new Vector3(4f, 0f, 0f), "wait 2"));
         }
 
         [Fact]
         public void AFlyingImpFiresAtTheHeroOnTheGround()
         {
-            var game = Stage("1005");
-            var hits = new List<float>();
-            Hero.Extension.CharacterHurtBox.ChangeHPEvent += (s, e) => hits.Add(e.changeValue);
-            var imp = Enemies.First(c => c.CharacterData.Id == "104");
-            foreach (var other in Enemies.Where(c => c != imp)) other.transform.position = new Vector3(9.5f, -1.9f, 0f);
-            imp.transform.position = Hero.transform.position + new Vector3(3f, 2f, 0f);
-            game.Run("wait 3");
-            Assert.NotEmpty(hits);
+            Assert.Contains(8f - 5f, HitsOnTheHeroBy("1005", "104", new Vector3(3f, 2f, 0f), "wait 3"));
         }
 
         [Fact]
