@@ -3,11 +3,12 @@ using UnityEngine.UI;
 using ZendaRa;
 using ZendaRa.StrategyGameKit;
 
-// 新手引导界面：把引导按钮放在本步骤要点击的区域（guideData.AreaName）上，点击后结束此步骤
+// 新手引导界面：把引导按钮放在本步骤要点击的区域（guideData.AreaName）上，点击后结束此步骤，区域是按钮时再点击它
 public class GuideView_ : MonoBehaviour
 {
     public static GuideView_ Instance;
     public GuideData guideData;
+    private Button areaButton;
 
     void Awake()
     {
@@ -25,6 +26,7 @@ public class GuideView_ : MonoBehaviour
         if (area != null)
         {
             button.position = area.position;
+            areaButton = area.GetComponent<Button>();
         }
     }
 
@@ -63,5 +65,9 @@ public class GuideView_ : MonoBehaviour
     {
         Destroy(gameObject);
         Singleton<XJEventManager>.Instance.PostNotification("GUIDE_EVENT_END", this, new GuideEvent(guideData));
+        if (areaButton != null)
+        {
+            areaButton.onClick.Invoke();
+        }
     }
 }
