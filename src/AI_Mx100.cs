@@ -438,7 +438,7 @@ public class AI_Mx100 : AI
         opponentTeamList = CharacterLoader.Instance.OpponentTeamList;
         playerTeamList = CharacterLoader.Instance.PlayerTeamList;
 
-        if (!character.CharacterData.attackId_1.Equals("-1"))
+        if (attack1 != null)
         {
             hitCount_attack1 = Physics2D.CircleCastNonAlloc(new Vector2(transform.position.x, transform.position.y), character.CharacterData.attackDistance_1, Vector2.zero, raycastHit2DArray_attack1, 0);
 
@@ -483,7 +483,7 @@ public class AI_Mx100 : AI
             }
         }
 
-        if (!character.CharacterData.attackId_2.Equals("-1"))
+        if (attack2 != null)
         {
             hitCount_attack2 = Physics2D.CircleCastNonAlloc(new Vector2(transform.position.x, transform.position.y), character.CharacterData.attackDistance_2, Vector2.zero, raycastHit2DArray_attack2, 0);
 

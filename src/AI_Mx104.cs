@@ -392,7 +392,7 @@ public class AI_Mx104 : ZendaRa.StrategyGameKit.AI
         this.playerTeamList = ZendaRa.StrategyGameKit.CharacterLoader.Instance.PlayerTeamList;
 
         // 这里采用直接计算判定范围的方式来确定是否检测到对手
-        if (!character.CharacterData.attackId_1.Equals("-1"))
+        if (attack1 != null)
         {
             hitCount_attack1 = Physics2D.CircleCastNonAlloc(new Vector2(this.transform.position.x, this.transform.position.y), character.CharacterData.attackDistance_1, Vector2.zero, this.raycastHit2DArray_attack1, 0);
             if (hitCount_attack1 > 0)
@@ -431,7 +431,7 @@ public class AI_Mx104 : ZendaRa.StrategyGameKit.AI
             }
         }
 
-        if (!character.CharacterData.attackId_2.Equals("-1"))
+        if (attack2 != null)
         {
             hitCount_attack2 = Physics2D.CircleCastNonAlloc(new Vector2(this.transform.position.x, this.transform.position.y), character.CharacterData.attackDistance_2, Vector2.zero, this.raycastHit2DArray_attack2, 0);
             if (hitCount_attack2 > 0)
@@ -650,9 +650,9 @@ public class AI_Mx104 : ZendaRa.StrategyGameKit.AI
         // 判断是否有发现可攻击目标
         if (attack1 != null && minDistanceCharacter_attack1 != null && attack1.CurrentCD < 0 && myMinDistanceSkyTarget != null && !character.Extension.Attacks.IsAttacking)
         {
-            attacks_Mx100.PrepareAttackData(myMinDistanceSkyTarget, 0);
+            attacks_Mx100.PrepareAttackData(minDistanceCharacter_attack1, 0);
             this.PrepareAttack = true;
-            SwitchDirection(myMinDistanceSkyTarget);
+            SwitchDirection(minDistanceCharacter_attack1);
             this.RefreshDebugLog(0);
             return;
         }

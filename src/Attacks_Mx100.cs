@@ -327,6 +327,12 @@ public class Attacks_Mx100 : Attacks_Customized {
         // Segments are '|'-separated ids, so "a|b|c" gives three boxes or projectiles, launched in
         // that order.
         string[] segments = attackData.segments.Split("|"[0]);
+        if (attackData.propType == PropType.Projectile) {
+            this.propType = PropType.Projectile;
+        } else {
+            this.propType = PropType.DamageBox;
+        }
+        OnBeforeAttackRoll();
         switch (attackData.propType) {
             case PropType.DamageBox:
                 StartCoroutine(LauchDamageBox(segments, attackData.id));
@@ -335,12 +341,6 @@ public class Attacks_Mx100 : Attacks_Customized {
                 StartCoroutine(LauchProjectile(segments, target, targetPosition, attackData.id));
                 break;
         }
-        if (attackData.propType == PropType.Projectile) {
-            this.propType = PropType.Projectile;
-        } else {
-            this.propType = PropType.DamageBox;
-        }
-        OnBeforeAttackRoll();
     }
 
     /// <summary>

@@ -340,6 +340,15 @@ public class Attacks_Player : Attacks_Customized {
 		}
 
 		string[] segments = attackData.segments.Split("|"[0]);
+        //设定攻击状态的花  如果攻击动作 无法播放  那么极有可能是 无法触发 这里的攻击类型判断逻辑
+		if (attackData.propType == PropType.Projectile) {
+			// Records the prop kind so the launcher coroutines know whether to call
+			// OnAfterAttackRoll.
+			this.propType = PropType.Projectile;
+		} else {
+			this.propType = PropType.DamageBox;
+		}
+		OnBeforeAttackRoll();
 		switch (attackData.propType) {
 			case PropType.DamageBox:
 				StartCoroutine(LauchDamageBox(segments, targetPosition, attackData.id));
@@ -355,15 +364,6 @@ public class Attacks_Player : Attacks_Customized {
 				}
 				break;
 		}
-        //设定攻击状态的花  如果攻击动作 无法播放  那么极有可能是 无法触发 这里的攻击类型判断逻辑
-		if (attackData.propType == PropType.Projectile) {
-			// Records the prop kind so the launcher coroutines know whether to call
-			// OnAfterAttackRoll.
-			this.propType = PropType.Projectile;
-		} else {
-			this.propType = PropType.DamageBox;
-		}
-		OnBeforeAttackRoll();
 	}
 
 	protected override void OnBeforeAttackRoll() {
@@ -413,7 +413,7 @@ public class Attacks_Player : Attacks_Customized {
 				continue;
 			}
 			if (character.State == CharacterState.DEAD || character.State == CharacterState.BEAT_UP) {
-				StopCoroutine("LauchDamageBox");
+				yield break;
 			}
 
 			string damageBoxId = segmentArray[i];
@@ -452,7 +452,7 @@ public class Attacks_Player : Attacks_Customized {
 	protected override IEnumerator LauchProjectile(string[] segmentArray, Character target, Vector3 targetPosition, string attackDataId, bool worldBase = false) {
 		for (int i = 0; i < segmentArray.Length; i++) {
 			if (character.State == CharacterState.DEAD || character.State == CharacterState.BEAT_UP) {
-				StopCoroutine("LauchProjectile");
+				yield break;
 			}
 			string projectileId = segmentArray[i];
 			ProjectileData projectileData = StrategyGameData.Instance.attackDataConfig.projectileDataDictionary[projectileId];
@@ -481,7 +481,7 @@ public class Attacks_Player : Attacks_Customized {
 			}
 
 		}
-		if (propType == PropType.DamageBox) {
+		if (propType == PropType.Projectile) {
 			OnAfterAttackRoll();
 		}
 

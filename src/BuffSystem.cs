@@ -76,6 +76,7 @@ public class BuffSystem : MonoBehaviour
 		Buff[] componentsInChildren = character.GetComponentsInChildren<Buff>();
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
+			componentsInChildren[i].OnRemove();
 			Object.Destroy(componentsInChildren[i]);
 		}
 		character.Extension.BuffList.Clear();

@@ -64,6 +64,7 @@ public class BuffTrigger : MonoBehaviour
 		if (character == null)
 		{
 			yield return null;
+			StartCoroutine("GetCharacter");
 		}
 		else
 		{

@@ -74,9 +74,8 @@ public class ColliderController : MonoBehaviour
         if (RigidBody2D != null)
         {
             massCache = RigidBody2D.mass;
+            RigidBody2D.mass = 100;
         }
-
-        RigidBody2D.mass = 100;
     }
 
     public void ShowAllColliders()

@@ -69,21 +69,21 @@ public class DodgeMovement_Common : DodgeMovement
         {
             if (!forwardDodge)
                 character.Extension.Translate(speed * Mathf.Cos(theta * Mathf.PI / 180f),
-                    speed * Mathf.Sin(theta), false);
+                    speed * Mathf.Sin(theta * Mathf.PI / 180f), false);
             else
                 character.Extension.Translate(-speed * Mathf.Cos(theta * Mathf.PI / 180f),
-                    speed * Mathf.Sin(theta), false);
+                    speed * Mathf.Sin(theta * Mathf.PI / 180f), false);
         }
         else if (character.Extension.FacingDirection == 1)
         {
             if (!forwardDodge)
                 character.Extension.Translate(
                     -speed * Mathf.Cos(theta * Mathf.PI / 180f),
-                    speed * Mathf.Sin(theta), false);
+                    speed * Mathf.Sin(theta * Mathf.PI / 180f), false);
             else
                 character.Extension.Translate(
                     speed * Mathf.Cos(theta * Mathf.PI / 180f),
-                    speed * Mathf.Sin(theta), false);
+                    speed * Mathf.Sin(theta * Mathf.PI / 180f), false);
         }
 
         return true;

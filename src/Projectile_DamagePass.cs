@@ -35,7 +35,7 @@ public class Projectile_DamagePass : Projectile_Evo
 
     private void HideAllParticle()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = 0; i < transform.GetChild(0).GetChild(0).childCount; i++)
         {
             transform.GetChild(0).GetChild(0).GetChild(i).gameObject.SetActive(false);
         }
@@ -43,7 +43,7 @@ public class Projectile_DamagePass : Projectile_Evo
 
     private void ShowAllParticle()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = 0; i < transform.GetChild(0).GetChild(0).childCount; i++)
         {
             transform.GetChild(0).GetChild(0).GetChild(i).gameObject.SetActive(true);
         }

@@ -25,7 +25,7 @@ public class Projectile_SingleDamage : Projectile_Evo
 
     private void HideAllParticle()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = 0; i < transform.GetChild(0).GetChild(0).childCount; i++)
         {
             transform.GetChild(0).GetChild(0).GetChild(i).gameObject.SetActive(false);
         }
@@ -33,7 +33,7 @@ public class Projectile_SingleDamage : Projectile_Evo
 
     private void ShowAllParticle()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = 0; i < transform.GetChild(0).GetChild(0).childCount; i++)
         {
             transform.GetChild(0).GetChild(0).GetChild(i).gameObject.SetActive(true);
         }

@@ -16,10 +16,11 @@ namespace Game.Tests
             return new Game(scene: "FightScene_Test", before: () => PlayerPrefs.SetInt(KeyCenter.FIRST_ENTER_GAME, 1));
         }
 
-        // A stage started as the level dialog starts it.
-        static Game Stage(string stageId)
+        // A stage started as the level dialog starts it, once before has run on the loaded data.
+        static Game Stage(string stageId, Action before = null)
         {
             var game = Game.Home();
+            before?.Invoke();
             StrategyGameData.Instance.currentStageId = stageId;
             StrategyGameData.Instance.currentGameMode = GameMode.MainMission;
             SMSceneManager.Instance.LoadScreen("FightScene");
@@ -200,6 +201,57 @@ namespace Game.Tests
             game = TestFight();
             game.Run("key H", "wait 0.1", "key C", "key C", "wait 0.1");
             Assert.Same(Hero.Extension.Attacks, Hero.CurrentMovement);
+        }
+
+        [Fact]
+        public void EnemiesWhoseAttacksArePassiveComeUpToTheHeroWithoutErrors()
+        {
+            foreach (var stage in new[] { "1001", "1005" })
+            {
+                var game = Stage(stage, () =>
+                {
+                    var data = StrategyGameData.Instance;
+                    foreach (var id in new[] { "1001", "1041" }) data.attackDataConfig.attackDataDictionary[id].attackType = AttackType.PassiveAttack;
+                    data.characterDataConfig.characterDataDictionary["100"].attackId_2 = "1001";
+                    data.characterDataConfig.characterDataDictionary["100"].attackDistance_2 = 1.2f;
+                });
+                foreach (var enemy in Enemies) enemy.transform.position = Hero.transform.position + new Vector3(1f, 0f, 0f);
+                game.Run("wait 1");
+                Assert.True(game.Errors == "", game.Errors);
+            }
+        }
+
+        [Fact]
+        public void AnAttackWhoseSegmentsAllSpawnAtOnceEndsItsRoll()
+        {
+            var game = TestFight();
+            var enemy = Enemies[0];
+            enemy.transform.position = Hero.transform.position - new Vector3(1f, 0f, 0f);
+            game.Run("key M", "wait 0.1");
+            Assert.Equal(1, Hero.Extension.Attacks.RollState);
+            for (int i = 0; i < 90 && !enemy.Extension.Attacks.IsAttacking; i++) game.Run("wait 0.02");
+            Assert.Equal(1, enemy.Extension.Attacks.RollState);
+        }
+
+        [Fact]
+        public void RemovingAllBuffsEndsARollsInvincibility()
+        {
+            var game = TestFight();
+            game.Run("key C", "key C");
+            BuffSystem.GetInstance().ForceRemoveAllBuff(Hero);
+            Assert.True(Hero.Extension.Collider2D.enabled);
+        }
+
+        [Fact]
+        public void ADodgeStepsTheEnemyItsBackSpeedEachFrame()
+        {
+            var game = TestFight();
+            var enemy = Enemies[0];
+            enemy.State = CharacterState.DODGE;
+            game.Run("wait 0.02");
+            var from = enemy.transform.position;
+            game.Run("wait 0.02");
+            Assert.Equal(enemy.CharacterData.speed_back / 45f, (enemy.transform.position - from).magnitude, 4);
         }
     }
 }
