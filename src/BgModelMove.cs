@@ -100,7 +100,7 @@ public class BgModelMove : MonoBehaviour
             {
                 //求出缩放比例（这个表达式就是获取缩放倍率）
                 float scaleRatio = Mathf.Clamp(1.0f - absV / maxScaleDistance, 0, 1f);
-                bgModelList[i].transform.localPosition = new Vector3(bgModelList[i].transform.localPosition.x, scaleRatio,3.6f);
+                bgModelList[i].transform.localScale = new Vector3(scaleRatio, scaleRatio, 1);
             }
         }
     }
@@ -112,7 +112,7 @@ public class BgModelMove : MonoBehaviour
     {
         transform.DOMoveX(transform.position.x + moveSize * itemHorizontalSpace, 0.5f).OnComplete(() =>
         {
-            transform.position = new Vector3((int)(transform.position.x / itemHorizontalSpace) * itemHorizontalSpace, transform.position.y, transform.position.z);
+            transform.position = new Vector3(Mathf.Floor(transform.position.x / itemHorizontalSpace + 0.5f) * itemHorizontalSpace, transform.position.y, transform.position.z);
         });
     }
 }

@@ -27,8 +27,8 @@ public class BloodPanel : MonoBehaviour
 	{
 		this.currentBlood = currentBlood;
 		this.bloodMax = bloodMax;
-		lastTimeBlood = character.Extension.MaxBlood;
-		bloodBar.fillAmount = 1;
+		lastTimeBlood = currentBlood;
+		bloodBar.fillAmount = currentBlood / bloodMax;
         this.character = character;
     }
 

@@ -8,6 +8,8 @@ public class CameraShake : MonoBehaviour
     float cameraShakeAmplitude;
     float cameraShakeTime;
     DOTweenAnimation dta;
+    Vector3 originalPosition;
+    int shakeCount;
 
     void OnEnable()
     {
@@ -29,10 +31,12 @@ public class CameraShake : MonoBehaviour
         CameraShakeEventArgs args = (CameraShakeEventArgs)e;
 		cameraShakeAmplitude = ZendaRa.StrategyGameKit.StrategyGameData.Instance.attackDataConfig.damageBoxDataDictionary[args.DamageBoxId].shockScreenAmplitude;
 		cameraShakeTime = ZendaRa.StrategyGameKit.StrategyGameData.Instance.attackDataConfig.damageBoxDataDictionary[args.DamageBoxId].shockScreenTime;
-        Vector3 originalPosition = new Vector3(transform.localPosition.x, 0, transform.localPosition.z);
+        if (shakeCount++ == 0)
+            originalPosition = new Vector3(transform.localPosition.x, 0, transform.localPosition.z);
         transform.DOShakePosition(cameraShakeTime, Vector3.one * cameraShakeAmplitude, vibrato: 10, randomness: 90, snapping: false, fadeOut: true).OnComplete(() =>
         {
-            transform.localPosition = originalPosition;
+            if (--shakeCount == 0)
+                transform.localPosition = originalPosition;
         });
     }
 }

@@ -1,6 +1,6 @@
 /*
  * Moves a transform toward a target's current position in steps that grow each frame, snaps onto
- * the target once a step would pass it on x, and then fires a callback. The component is created
+ * the target once a step would pass it, and then fires a callback. The component is created
  * lazily on the object named UIRoot and hosts these coroutines.
  */
 using UnityEngine;
@@ -41,12 +41,10 @@ public class ExtensionUtil : MonoBehaviour
         bool flag = true;
         while (flag){
             Vector3 vec = target.position - transform.position;
-            // The test multiplies the step's x component by the x gap left after the step; a
-            // negative result means the step would cross the target on x. From x 0 toward 1 with
-            // step 0.3: at 0.0 it gives 0.3 * 0.7 > 0, so the transform moves, and at 0.9 it gives
-            // 0.3 * -0.2 < 0, so it snaps.
-            if (vec.x * (initStepLength / (Mathf.Sqrt(vec.x * vec.x + vec.y * vec.y + vec.z * vec.z))) * 
-                (target.position.x - (transform.position.x + vec.x * (initStepLength / (Mathf.Sqrt(vec.x * vec.x + vec.y * vec.y + vec.z * vec.z))))) < 0){
+            // The step would pass the target when it is longer than the distance left, on any axis
+            // and also at no distance. From x 0 toward 1 with step 0.3: at 0.0 the distance 1 is
+            // longer, so the transform moves, and at 0.9 the distance 0.1 is shorter, so it snaps.
+            if (initStepLength > Mathf.Sqrt(vec.x * vec.x + vec.y * vec.y + vec.z * vec.z)){
                 transform.position = target.position;
                 flag = false;
                 if (OnComplete != null){

@@ -151,6 +151,10 @@ public class FightSceneManager : MonoBehaviour
         weaponDataDictionary = StrategyGameData.Instance.weaponConfig.weaponDataDictionary;
         profile = StrategyGameData.Instance.profile;
         Transform trans = GameObject.FindWithTag("BGRoot").transform;
+        if (currentBG != null)
+        {
+            DestroyImmediate(currentBG);
+        }
 
         if (StrategyGameData.Instance.currentGameMode == GameMode.Mission)
         {

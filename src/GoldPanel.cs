@@ -66,8 +66,8 @@ public class GoldPanel : MonoBehaviour
                 if (time > 0.7f)
                 {
                     tip.gameObject.SetActive(false);
+                    play = false;
                 }
-                play = false;
             }
             else
             {

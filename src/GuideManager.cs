@@ -70,16 +70,16 @@ public class GuideManager : MonoBehaviour
                 switch (currentGuideId)
                 {
                     case "11007":
-                        StartCoroutine(GetReturnRoot());
+                        StartCoroutine(GetReturnRoot(gd));
                         break;
                     case "14007":
-                        StartCoroutine(GetReturnRoot());
+                        StartCoroutine(GetReturnRoot(gd));
                         break;
                     case "17007":
-                        StartCoroutine(GetReturnRoot());
+                        StartCoroutine(GetReturnRoot(gd));
                         break;
                     case "11005":
-                        StartCoroutine(GetFightRoot());
+                        StartCoroutine(GetFightRoot(gd));
                         break;
                     default:
                         GameObject gvp = Instantiate(guideViewPrefab) as GameObject;
@@ -129,7 +129,7 @@ public class GuideManager : MonoBehaviour
 
     }
 
-    IEnumerator GetReturnRoot()
+    IEnumerator GetReturnRoot(GuideData gd)
     {
         GameObject g = null;
         while (true)
@@ -152,7 +152,7 @@ public class GuideManager : MonoBehaviour
         gvp.GetComponent<GuideView_>().guideData = gd;
         StopCoroutine("GetReturnRoot");
     }
-    IEnumerator GetFightRoot()
+    IEnumerator GetFightRoot(GuideData gd)
     {
         GameObject g = null;
         while (true)

@@ -64,6 +64,7 @@ public class HUDText : MonoBehaviour
             txt = hudText.GetComponent<Text>();
             txt.font = fonts[fontIndex];
             txt.fontSize = fontSize;
+            txt.color = color;
             animator = hudText.GetComponent<Animator>();
             animator.runtimeAnimatorController = controllers[controllerIndex];
         }
@@ -90,6 +91,7 @@ public class HUDText : MonoBehaviour
 
     public void DestroyAll()
     {
+        StopAllCoroutines();
         for (int i = 0; i < transform.childCount; i++)
         {
             if (transform.GetChild(i).gameObject.activeSelf)

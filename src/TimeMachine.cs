@@ -15,7 +15,7 @@ public class TimeMachine : MonoBehaviour {
 
         if (Input.GetKeyDown(KeyCode.DownArrow))
         {
-            Time.timeScale -= 0.2f;
+            Time.timeScale = Mathf.Max(0, Mathf.Floor((Time.timeScale - 0.2f) * 10 + 0.5f) / 10);
         }
 
         if (Input.GetKeyDown(KeyCode.Space))

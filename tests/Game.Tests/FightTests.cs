@@ -201,5 +201,60 @@ namespace Game.Tests
             game.Run("key H", "wait 0.1", "key C", "key C", "wait 0.1");
             Assert.Same(Hero.Extension.Attacks, Hero.CurrentMovement);
         }
+
+        [Fact]
+        public void ASecondShakeDuringTheFirstLeavesTheCameraWhereItWas()
+        {
+            var game = TestFight();
+            var camera = Camera.main.transform;
+            Hero.transform.position = new Vector3(1.5f, -1.9f, 0f);
+            game.Run("wait 0.1");
+            Hero.transform.position = new Vector3(0f, -1.9f, 0f);
+            Vector3 before = camera.position;
+            Singleton<XJEventManager>.Instance.PostNotification("CAMERA_SHAKE", Hero, new CameraShakeEventArgs("100051"));
+            game.Run("wait 0.1");
+            Singleton<XJEventManager>.Instance.PostNotification("CAMERA_SHAKE", Hero, new CameraShakeEventArgs("100051"));
+            game.Run("wait 1");
+            Assert.Equal(before, camera.position);
+        }
+
+        [Fact]
+        public void AHudTextTakenBackFromThePoolShowsItsNewColour()
+        {
+            var game = TestFight();
+            var hud = Hero.GetComponentInChildren<HUDText>();
+            hud.Add("a", Color.red, 0.2f);
+            game.Run("wait 0.5");
+            hud.Add("b", Color.green);
+            Assert.Equal(Color.green, hud.transform.Find("HUDText_b").GetComponent<UnityEngine.UI.Text>().color);
+        }
+
+        [Fact]
+        public void AnAdsorbMoveReachesATargetAboveOrAtItsPlaceAndCallsBack()
+        {
+            var game = TestFight();
+            Transform mover = new GameObject("mover").transform, target = new GameObject("target").transform;
+            target.position = new Vector3(0f, 2f, 0f);
+            int done = 0;
+            ExtensionUtil.GetInstance().AdsorbMove(mover, target, OnComplete: () => done++);
+            game.Run("wait 3");
+            ExtensionUtil.GetInstance().AdsorbMove(mover, target, OnComplete: () => done++);
+            game.Run("wait 0.1");
+            Assert.Equal(2, done);
+            Assert.Equal(target.position, mover.position);
+        }
+
+        [Fact]
+        public void TheBackgroundModelsScaleByTheirDistanceAndStayOnTheirRow()
+        {
+            var game = TestFight();
+            var row = new GameObject("row");
+            foreach (var name in new[] { "ren", "ren (1)", "ren (2)", "ren (3)", "ren (4)", "ren (5)", "ren (6)" }) new GameObject(name).transform.SetParent(row.transform);
+            row.AddComponent<BgModelMove>();
+            game.Run("wait 0.1");
+            var model = row.transform.Find("ren (2)");
+            Assert.Equal(0f, model.position.y);
+            Assert.Equal(1f - 7.6f / 15f, model.localScale.x, 3);
+        }
     }
 }
