@@ -72,6 +72,12 @@ public class FightCharacterSelectItem : PoolObject
                 break;
             case FightCharacterSelectItemStatus.UnSelected:
 
+                maskTra.localScale = Vector3.zero;
+
+                lockImg.localScale = Vector3.zero;
+
+                maskTra.GetComponent<Image>().raycastTarget = false;
+
                 break;
             case FightCharacterSelectItemStatus.Selected:
 

@@ -81,6 +81,16 @@ public class FightCharacterSelectSkillItem : PoolObject
                 break;
             case FightCharacterSelectItemStatus.UnSelected:
 
+                checkTra.localScale = Vector3.zero;
+
+                maskTra.localScale = Vector3.zero;
+
+                lockImg.localScale = Vector3.zero;
+
+                checkTra.GetComponent<Image>().raycastTarget = false;
+
+                maskTra.GetComponent<Image>().raycastTarget = false;
+
                 break;
             case FightCharacterSelectItemStatus.Selected:
 

@@ -319,8 +319,11 @@ public class MagicLabView : BaseView
             energyCostTrans.GetComponent<Text>().text = currentEnergyCost.ToString();
             currentLevelDescriptionTrans.GetComponent<XJText>().textKey = int.Parse(currentLevelDescription);
             currentLevelDescriptionTrans.GetComponent<XJText>().SetValue();
-            nextLevelDescriptionTrans.GetComponent<XJText>().textKey = int.Parse(nextLevelDescription);
-            nextLevelDescriptionTrans.GetComponent<XJText>().SetValue();
+            if (nextLevelDescriptionTrans.gameObject.activeSelf)
+            {
+                nextLevelDescriptionTrans.GetComponent<XJText>().textKey = int.Parse(nextLevelDescription);
+                nextLevelDescriptionTrans.GetComponent<XJText>().SetValue();
+            }
             skillEffectDescriptionTrans.GetComponent<XJText>().textKey = int.Parse(skillEffectDescriptionKey);
             skillEffectDescriptionTrans.GetComponent<XJText>().SetValue();
         }
@@ -810,7 +813,7 @@ public class MagicLabView : BaseView
     private void AttackDataLoad()
     {
         var idList = StrategyGameData.Instance.characterDataConfig.characterDataDictionary["1000"].attackId_2.Split('|');
-        for (int k = 0; k < StrategyGameData.Instance.attackDataConfig.attackDataList.Count - 1; k++)
+        for (int k = 0; k < StrategyGameData.Instance.attackDataConfig.attackDataList.Count; k++)
         {
             for (int i = 0; i < idList.Length; i++)
             {
@@ -824,8 +827,7 @@ public class MagicLabView : BaseView
         {
             if (x.Unlock && y.Unlock)
             {
-                if (x.sortId < y.sortId) return -1;
-                else return 1;
+                return x.sortId.CompareTo(y.sortId);
             }
             else if (!x.Unlock && y.Unlock)
                 return 1;
@@ -833,10 +835,7 @@ public class MagicLabView : BaseView
                 return -1;
             else
             {
-                if (x.sortId < y.sortId)
-                    return -1;
-                else
-                    return 1;
+                return x.sortId.CompareTo(y.sortId);
             }
         });
     }

@@ -114,6 +114,7 @@ public class OnlineConfig
                 }
             }
         }
+        www.Dispose();
     }
 
 

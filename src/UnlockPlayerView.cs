@@ -65,9 +65,9 @@ public class UnlockPlayerView : BaseView
             btn_videoUnlock.transform.parent.gameObject.SetActive(true);
         }
         //设置间距
-        bool b1 = btn_diamondUnlock.gameObject.activeSelf;
-        bool b2 = btn_coinUnlock.gameObject.activeSelf;
-        bool b3 = btn_videoUnlock.gameObject.activeSelf;
+        bool b1 = btn_diamondUnlock.transform.parent.gameObject.activeSelf;
+        bool b2 = btn_coinUnlock.transform.parent.gameObject.activeSelf;
+        bool b3 = btn_videoUnlock.transform.parent.gameObject.activeSelf;
         hlg.spacing = 0;
         if ((b1 == b2 && b3 == false) || (b3 == b2 && b1 == false) || (b3 == b1 && b2 == false))
         {

@@ -110,9 +110,9 @@ public class UpgradeCoreView : BaseView
             btn_videoUpgrade.transform.parent.gameObject.SetActive(true);
         }
         //设置间距
-        bool b1 = btn_diamond.gameObject.activeSelf;
-        bool b2 = btn_coinUpgrade.gameObject.activeSelf;
-        bool b3 = btn_videoUpgrade.gameObject.activeSelf;
+        bool b1 = btn_diamond.transform.parent.gameObject.activeSelf;
+        bool b2 = btn_coinUpgrade.transform.parent.gameObject.activeSelf;
+        bool b3 = btn_videoUpgrade.transform.parent.gameObject.activeSelf;
         hlg.spacing = 0;
         if ((b1 == b2 && b3 == false) || (b3 == b2 && b1 == false) || (b3 == b1 && b2 == false))
         {

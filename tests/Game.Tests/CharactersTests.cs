@@ -159,5 +159,18 @@ namespace Game.Tests
             Assert.Equal(1, attacks["10005"].Level);
             Assert.True(game.Errors == "", game.Errors);
         }
+
+        [Fact]
+        public void TheLabOpensOnAMagicAtItsTopLevelAndListsTheDatasLastAttack()
+        {
+            var game = Game.Home();
+            var attacks = StrategyGameData.Instance.attackDataConfig;
+            attacks.attackDataDictionary["10005"].Level = 2;
+            attacks.attackDataList.Remove(attacks.attackDataDictionary["10014"]);
+            attacks.attackDataList.Add(attacks.attackDataDictionary["10014"]);
+            game.Run("click playerInfo/icon", "click bg/magic");
+            Assert.Equal("MAX", game.Text("GoldPay/Confirm/Text"));
+            Assert.Contains("Skills/10014/Button", game.Screen);
+        }
     }
 }

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using ZendaRa;
 using ZendaRa.StrategyGameKit;
 
 namespace Game.Tests
@@ -70,6 +72,23 @@ namespace Game.Tests
             PlayerPrefs.SetInt("CurrentCombatMagicSlotId", 1);
             game.Run("click magics/10006/button_player");
             Assert.Equal(new[] { "10005", "10006" }, LineUp.FightMagiCandidateList);
+        }
+
+        [Fact]
+        public void ItemsTakenAgainFromThePoolAsUnselectedShowNoOldLock()
+        {
+            var game = Game.Home();
+            var pool = ResourceManager.Instance;
+            var c = pool.GetObjectFromPool("Prefab/HomeScene/FightCharacterSelectItem", true, 1, typeof(FightCharacterSelectItem));
+            c.GetComponent<FightCharacterSelectItem>().Init("101", FightCharacterSelectItem.FightCharacterSelectItemStatus.Locked, null);
+            var m = pool.GetObjectFromPool("Prefab/HomeScene/FightCharacterSelectSkillItem", true, 1, typeof(FightCharacterSelectSkillItem));
+            m.GetComponent<FightCharacterSelectSkillItem>().InitMagic("10006", FightCharacterSelectSkillItem.FightCharacterSelectItemStatus.Locked, null);
+            pool.ReturnObjectToPool(c);
+            pool.ReturnObjectToPool(m);
+            LineUp.FightMagiCandidateList = new List<string>();
+            game.Run("click embattle");
+            Assert.DoesNotContain("characters/100/button_player/lock", game.Screen);
+            Assert.DoesNotContain("magics/10005/button_player/lock", game.Screen);
         }
     }
 }
