@@ -28,7 +28,7 @@ public class Projectile_NoDamagePass : Projectile_Evo
 
     private void HideAllParticle()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = 0; i < transform.GetChild(0).GetChild(0).childCount; i++)
         {
             transform.GetChild(0).GetChild(0).GetChild(i).gameObject.SetActive(false);
         }
@@ -36,7 +36,7 @@ public class Projectile_NoDamagePass : Projectile_Evo
 
     private void ShowAllParticle()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = 0; i < transform.GetChild(0).GetChild(0).childCount; i++)
         {
             transform.GetChild(0).GetChild(0).GetChild(i).gameObject.SetActive(true);
         }
