@@ -11,6 +11,7 @@ namespace ZendaRa
         public Text coinDescribeText;
         public Image coinImg;
         private ZendaRaObject zendaRaObject;
+        private bool isFullLevel;
 
         void OnEnable()
         {
@@ -27,6 +28,10 @@ namespace ZendaRa
 
         private void diamondRefresh(int gap)
         {
+            if (isFullLevel)
+            {
+                return;
+            }
             if (StrategyGameData.Instance.profile.Diamond < zendaRaObject.diamondNeed)
             {
                 coinText.color = Color.red;
@@ -46,6 +51,7 @@ namespace ZendaRa
                 return;
             }
             this.zendaRaObject = zendaRaObject;
+            this.isFullLevel = isFullLevel;
             Button button = GetComponent<Button>();
             if (button == null)
             {

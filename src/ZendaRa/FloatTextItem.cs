@@ -49,6 +49,8 @@ namespace ZendaRa
         {
             transform.SetParent(parent);
             transform.localPosition = localPosition;
+            initPosition = localPosition;
+            floatDirection = FloatDirection.LEFT;
             transform.localScale = Vector3.one * scaleFactor;
             this.text.text = text;
             this.text.color = color;

@@ -42,7 +42,7 @@ namespace ZendaRa {
             Instance = this;
         }
 
-        void OnDestoy() {
+        void OnDestroy() {
             Instance = null;
         }
 
@@ -216,6 +216,7 @@ namespace ZendaRa {
                             HightLightSelectedFrame();
                             InventoryManager.ITEM_MOVEING = false;
                         } else {
+                            currentPickupItem = null;
                             removeItem.transform.DOMove(removeItemTargetTransform.position, 0.05f).OnComplete(() => {
                                 removeItem.ItemStatus = InventoryItemStatus.IN_INVENTORY;
                                 removeItem.IndexAtTargetGroup = -1;
@@ -225,7 +226,6 @@ namespace ZendaRa {
                                 tmpInventoryPickupItem.IndexAtTargetGroup = -1;
                                 scrollRect.RefreshCell(removeItem.Index);
                                 scrollRect.enabled = true;
-                                currentPickupItem = null;
                                 HightLightSelectedFrame();
                                 InventoryManager.ITEM_MOVEING = false;
                             });
@@ -247,16 +247,17 @@ namespace ZendaRa {
                     HightLightSelectedFrame();
                     InventoryManager.ITEM_MOVEING = false;
                 } else {
-                    currentPickupItem.transform.DOMove(removeItemTargetTransform.position, 0.2f).OnComplete(() => {
+                    InventoryPickupItem returnItem = currentPickupItem;
+                    currentPickupItem = null;
+                    returnItem.transform.DOMove(removeItemTargetTransform.position, 0.2f).OnComplete(() => {
                         scrollRect.enabled = true;
-                        currentPickupItem.ItemStatus = InventoryItemStatus.IN_INVENTORY;
-                        currentPickupItem.IndexAtTargetGroup = -1;
-                        ResourceManager.Instance.ReturnTransformToPool(currentPickupItem.transform);
+                        returnItem.ItemStatus = InventoryItemStatus.IN_INVENTORY;
+                        returnItem.IndexAtTargetGroup = -1;
+                        ResourceManager.Instance.ReturnTransformToPool(returnItem.transform);
                         InventoryPickupItem tmpInventoryPickupItem = removeItemTargetTransform.GetComponent<InventoryPickupItem>();
                         tmpInventoryPickupItem.ItemStatus = InventoryItemStatus.IN_INVENTORY;
                         tmpInventoryPickupItem.IndexAtTargetGroup = -1;
                         scrollRect.RefreshCells();
-                        currentPickupItem = null;
                         HightLightSelectedFrame();
                         InventoryManager.ITEM_MOVEING = false;
                     });
@@ -327,7 +328,7 @@ namespace ZendaRa {
                 //鼠标抬起
                 if (Input.touchCount == 1) {
                     Touch touch = Input.GetTouch(0);
-                    if (touch.phase == TouchPhase.Ended) {
+                    if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
                         MouseUp(touch.position);
                     }
 

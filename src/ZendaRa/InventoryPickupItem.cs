@@ -60,7 +60,7 @@ namespace ZendaRa {
             switch (ItemStatus) {
                 case InventoryItemStatus.IN_INVENTORY:
                 case InventoryItemStatus.IN_TARGET_GROUP:
-                    StartCoroutine(TouchStart());
+                    dragCoroutine = StartCoroutine(TouchStart());
                     break;
                 case InventoryItemStatus.OUT_INVENTORY:
                     break;
@@ -76,6 +76,10 @@ namespace ZendaRa {
                 return;
             }
             StopAllCoroutines();
+            if (dragCoroutine != null) {
+                InventoryManager.ITEM_MOVEING = false;
+                dragCoroutine = null;
+            }
             if (ItemStatus == InventoryItemStatus.IN_INVENTORY || ItemStatus == InventoryItemStatus.IN_TARGET_GROUP) {
                 OnClick();
             }
@@ -89,6 +93,7 @@ namespace ZendaRa {
         private IEnumerator TouchStart() {
             InventoryManager.ITEM_MOVEING = true;
             yield return new WaitForSeconds(TIME_GAP);
+            dragCoroutine = null;
             InventoryManager.Instance.OnHeroBeginDrag(this);
         }
 

@@ -12,7 +12,7 @@ public class LTLocalizationData
 	{
 		string output = "{\"LanguageType\":\"" + LanguageType + "\"";
 		var languageKeys = new List<string> (LanguageData.Keys);
-		for (int i = 1; i < languageKeys.Count; i++) {
+		for (int i = 0; i < languageKeys.Count; i++) {
 			var key = languageKeys [i];
 			output += ",\"" + key + "\":\"" + LanguageData [languageKeys [i]] + "\"";
 		}

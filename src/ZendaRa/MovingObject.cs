@@ -123,13 +123,13 @@ namespace ZendaRa{
         /// 每帧更新关卡背景
         /// </summary>
         public void Update(){
-            for (int i = 0; i < count; i++){
+            for (int i = 0; i < transformList.Count; i++){
                 // Translate with one argument moves in the copy's own local space.
                 transformList[i].Translate(moveVector3 * Time.deltaTime * moveVelocityFractor);
             }
             // Wrapping runs only after every copy has moved, so each copy is placed relative to
             // its neighbour's position for this frame.
-            for (int i = 0; i < count; i++){
+            for (int i = 0; i < transformList.Count; i++){
                 int index;
                 // With randomShow on, the gap is re-rolled between 0.5 and 1.5 times distance; it
                 // only takes effect when a copy wraps.
@@ -141,7 +141,7 @@ namespace ZendaRa{
                             // count-1, the rightmost one; copy 1 then goes after copy 0. This way
                             // the previous index in the cycle is always the current rightmost
                             // copy.
-                            index = i == 0 ? count - 1 : i - 1;
+                            index = i == 0 ? transformList.Count - 1 : i - 1;
                             transformList[i].localPosition = new Vector3(transformList[index].localPosition.x + _distance, 0, 0);
                             transformList[i].gameObject.SetActive(true);
                         }
@@ -150,21 +150,21 @@ namespace ZendaRa{
                         if (transformList[i].localPosition.x > maxShift){
                             // This mirrors the left case: copy count-1 crosses maxShift first and
                             // goes distance to the left of copy 0.
-                            index = i == count - 1 ? 0 : i + 1;
+                            index = i == transformList.Count - 1 ? 0 : i + 1;
                             transformList[i].localPosition = new Vector3(transformList[index].localPosition.x - _distance, 0, 0);
                             transformList[i].gameObject.SetActive(true);
                         }
                         break;
-                    case Direction.Up:
+                    case Direction.Down:
                         if (transformList[i].localPosition.y < minShift){
-                            index = i == 0 ? count - 1 : i - 1;
+                            index = i == 0 ? transformList.Count - 1 : i - 1;
                             transformList[i].localPosition = new Vector3(0, transformList[index].localPosition.y + _distance, 0);
                             transformList[i].gameObject.SetActive(true);
                         }
                         break;
-                    case Direction.Down:
+                    case Direction.Up:
                         if (transformList[i].localPosition.y > maxShift){
-                            index = i == count - 1 ? 0 : i + 1;
+                            index = i == transformList.Count - 1 ? 0 : i + 1;
                             transformList[i].localPosition = new Vector3(0, transformList[index].localPosition.y - _distance, 0);
                             transformList[i].gameObject.SetActive(true);
                         }

@@ -53,10 +53,7 @@ namespace ZendaRa
             this.transform.position = position;
             this.transform.rotation = rotaion;
             particle.Play();
-            if(duration>=0)
-            {
-                this.duration = duration;
-            }
+            this.duration = duration >= 0 ? duration : particle.main.duration;
             StartCoroutine(End());
         }
         /// <summary>

@@ -113,6 +113,10 @@ namespace ZendaRa
 
             string adunitId = config.admobAndroidInterstitialAds;
             interstitial = new InterstitialAd(adunitId);
+            interstitial.OnAdLoaded += (object sender, System.EventArgs e) =>
+            {
+                interstitial.Show();
+            };
 
             // Umeng 集成
             Umeng.Analytics.StartWithAppKeyAndChannelId(config.umengAppKey,config.umengPlatform);
@@ -195,10 +199,6 @@ namespace ZendaRa
             // 请求广告资源
             AdRequest request = new AdRequest.Builder().Build();
             interstitial.LoadAd(request);
-            interstitial.OnAdLoaded += (object sender, System.EventArgs e) =>
-            {
-                interstitial.Show();
-            };     
         }
 
         public void ShowBanner()

@@ -152,7 +152,7 @@ namespace ZendaRa {
                 moveCount = UnityEngine.Random.Range((scrollRange - 1) * itemCount, scrollRange * itemCount) - selectItemIndex;
                 distance = moveCount * spacingInWorldSpace;
             } else {
-                moveCount = scrollRange * itemCount + (distination - selectItemIndex);
+                moveCount = scrollRange * itemCount + (moveDirection == Direction.Left ? distination - selectItemIndex : selectItemIndex - distination);
                 distance = moveCount * spacingInWorldSpace;
             }
             int dir = (moveDirection == Direction.Left) ? -1 : 1;
@@ -160,9 +160,9 @@ namespace ZendaRa {
                 stopRunning = true;
                 if (completeCallback != null) {
                     completeCallback((moveCount % itemCount));
-                    selectItemIndex = (moveCount + selectItemIndex) % itemCount;
-                    SetPosition(selectItemIndex);
                 }
+                selectItemIndex = ((selectItemIndex - dir * moveCount) % itemCount + itemCount) % itemCount;
+                SetPosition(selectItemIndex);
             });
         }
 

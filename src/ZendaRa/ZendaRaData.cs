@@ -1,6 +1,6 @@
 /*
  * Game data asset whose Init stores itself as the static Instance, prefixes each product's iapKey
- * with the app identifier, indexes the products by id, then initializes the transition and font
+ * with the app identifier once, indexes the products by id, then initializes the transition and font
  * configs. ToDictionary throws on duplicate ids.
  */
 using UnityEngine;
@@ -49,8 +49,12 @@ namespace ZendaRa
             for (int i = 0; i < iapProductDataList.Count; i++)
             {
                 IapProduct product = iapProductDataList[i];
-                // For example, identifier com.a.b and iapKey coins produce com.a.b.coins.
-                product.iapKey = Application.identifier + "." + product.iapKey;
+                // For example, identifier com.a.b and iapKey coins produce com.a.b.coins; a key
+                // already prefixed by an earlier Init stays as it is.
+                if (!product.iapKey.StartsWith(Application.identifier + "."))
+                {
+                    product.iapKey = Application.identifier + "." + product.iapKey;
+                }
             }
 
             //以id为key，商品自身为value

@@ -38,6 +38,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFirstRunSavesEveryActiveMagicOfTheHero()
+        {
+            var game = new Game();
+            StrategyGameData.Instance.attackDataConfig.attackDataList.Find(a => a.id == "10006").isActive = true;
+            LineUp.FightMagiCandidateList.Clear();
+            PlayerPrefs.DeleteKey("FightMagiCandidatecConfigKey");
+            LineUp.Init();
+            Assert.Equal(new[] { "10005", "10006" }, ZendaRa.PlayerPrefsX.GetStringArray("FightMagiCandidatecConfigKey"));
+        }
+
+        [Fact]
         public void ACharacterSlotIsUnlockedWithGoldAndOneTooDearOpensTheTip()
         {
             var game = Game.Home();

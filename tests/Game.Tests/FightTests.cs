@@ -201,5 +201,50 @@ namespace Game.Tests
             game.Run("key H", "wait 0.1", "key C", "key C", "wait 0.1");
             Assert.Same(Hero.Extension.Attacks, Hero.CurrentMovement);
         }
+
+        [Fact]
+        public void ADamageBoxWithoutACharacterShowsItsEffectAndHitsTheEnemyUnderIt()
+        {
+            var game = TestFight();
+            var enemy = Enemies[0];
+            var data = StrategyGameData.Instance.attackDataConfig.damageBoxDataDictionary["100001"];
+            data.effectResourcePath = "Unlock";
+            float blood = enemy.Extension.Blood;
+            DamageBox_Warrior.CreateDamageBox(data, (Character)null, new DamageBoxInfo());
+            UnityEngine.Object.FindObjectOfType<DamageBox_Warrior>().transform.position = enemy.Extension.AimPoint;
+            game.Run("wait 0.1");
+            Assert.True(enemy.Extension.Blood < blood);
+            Assert.Equal("", game.Errors);
+        }
+
+        [Fact]
+        public void AnEffectPlayedForAGivenTimeLastsItsOwnTimeWhenPlayedAgain()
+        {
+            var game = TestFight();
+            var effect = ParticleManager.Instance.PlayEffectWithRotation("Unlock", Vector3.zero, Quaternion.identity, null, 1, false, 0.2f);
+            game.Run("wait 0.5");
+            Assert.Same(effect, ParticleManager.Instance.PlayEffectWithRotation("Unlock", Vector3.zero, Quaternion.identity));
+            game.Run("wait 0.5");
+            Assert.True(effect.activeSelf);
+        }
+
+        [Fact]
+        public void ConveyorsMovingUpOrDownWrapTheirCopiesAndOneWithAnEmptySlotStillRuns()
+        {
+            var game = TestFight();
+            foreach (var row in new[] {
+                new MovingObject { prefabArray = new[] { new GameObject("deco") }, moveDirection = Direction.Up },
+                new MovingObject { prefabArray = new[] { new GameObject("deco") }, moveDirection = Direction.Down },
+                new MovingObject { prefabArray = new GameObject[] { null }, moveDirection = Direction.Up } })
+            {
+                row.count = 4;
+                row.distance = 1f;
+                row.moveVelocityFractor = 20f;
+                row.parent = new GameObject("row").transform;
+                row.Init();
+                for (int i = 0; i < 45; i++) row.Update();
+                Assert.All(row.TransformList, t => Assert.InRange(t.localPosition.y, -2.5f, 2.5f));
+            }
+        }
     }
 }

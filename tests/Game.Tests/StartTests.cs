@@ -40,5 +40,19 @@ namespace Game.Tests
             Assert.Contains("NullReferenceException", game.Errors);
             Assert.False(game.Logged("SUCCESS"));
         }
+
+        [Fact]
+        public void ASecondFrameworkStartKeepsTheProductKeysAndTheTextsWriteBackInFull()
+        {
+            var game = Game.Home();
+            var product = ZendaRaData.Instance.iapProductDataList[0];
+            string key = product.iapKey;
+            ZendaRaFramework.Create("Prefab/Framework");
+            game.Run("wait 1");
+            Assert.Equal(key, product.iapKey);
+
+            var texts = SaveHelper.ReadData(Resources.Load<TextAsset>("Localization/EN").text, false);
+            Assert.Equal(texts.LanguageData, SaveHelper.ReadData(texts.ToString(), false).LanguageData);
+        }
     }
 }

@@ -63,7 +63,7 @@ namespace ZendaRa.StrategyGameKit
         public event EventHandler<DamageInfoEventArgs> DamageEvent;
 
         /// <summary>
-        /// 子弹对象池中的似于构造函数的初始化方法.只调用一次,对所有子弹有效果.
+        /// 子弹对象池中的似于构造函数的初始化方法.首次调用一次,之后有特效或留有旧特效的渲染器时再调用,以取本次特效的渲染器.
         /// </summary>
         public virtual void InitOnlyOnce()
         {
@@ -105,6 +105,11 @@ namespace ZendaRa.StrategyGameKit
                     }
                 }
             }
+            else
+            {
+                particleSystemRenderer = null;
+                spriteRenderer = null;
+            }
         }
 
         /// <summary>
@@ -123,7 +128,7 @@ namespace ZendaRa.StrategyGameKit
             {
                 followBone = parent.AnimationBridge.SkeletonAnimation[0].skeleton.FindBone(damageBoxInfo.FollowBoneName);
             }
-            if (!hasInit)
+            if (!hasInit || damageBoxInfo.DamageBoxEffectGameObject != null || particleSystemRenderer != null)
             {
                 InitOnlyOnce();
                 hasInit = true;
@@ -205,7 +210,7 @@ namespace ZendaRa.StrategyGameKit
             yield return Yielders.GetWaitForSeconds(duration);
             if (!isPooled)
             {
-                if (damageBoxInfo.IsLastDamageBox) {
+                if (damageBoxInfo.IsLastDamageBox && character != null) {
                     character.Extension.Attacks.AttackOver();
                 }
                 
@@ -272,6 +277,8 @@ namespace ZendaRa.StrategyGameKit
             }
             int instanceId = 0;
             int count2 = 0;
+            // 没有角色的攻击框算作玩家一方,和Init中的layerMask一致
+            TeamType teamType = character != null ? character.Extension.TeamType : TeamType.Player;
             for (int i = 0; i < count; ++i)
             {
                 CharacterHurtBox targetSkeleton = raycastHit2DArray[i].collider.transform.GetComponentInParent<CharacterHurtBox>();
@@ -294,7 +301,7 @@ namespace ZendaRa.StrategyGameKit
                     count2++;
                     continue;
                 }
-                if (((damageBoxData.attackTeamType & AttackTeamType.ToAllOpponent) == 0 && targetSkeleton.Character.Extension.TeamType != character.Extension.TeamType) || ((damageBoxData.attackTeamType & AttackTeamType.ToAllTeammate) == 0 && targetSkeleton.Character.Extension.TeamType == character.Extension.TeamType))
+                if (((damageBoxData.attackTeamType & AttackTeamType.ToAllOpponent) == 0 && targetSkeleton.Character.Extension.TeamType != teamType) || ((damageBoxData.attackTeamType & AttackTeamType.ToAllTeammate) == 0 && targetSkeleton.Character.Extension.TeamType == teamType))
                 {
                     continue;
                 }
@@ -302,7 +309,7 @@ namespace ZendaRa.StrategyGameKit
                 {
                     continue;
                 }
-                if (character.Extension.IsLeaderPlayer && targetSkeleton.Character.Extension.IsBase && targetSkeleton.Character.TeamType == TeamType.Player)
+                if (character != null && character.Extension.IsLeaderPlayer && targetSkeleton.Character.Extension.IsBase && targetSkeleton.Character.TeamType == TeamType.Player)
                 {
                     continue;
                 }
@@ -320,7 +327,7 @@ namespace ZendaRa.StrategyGameKit
                
                 // 最近的,相同攻击距离的选择层次深的
                 float minDistance = float.MaxValue;
-                float chPos = character.transform.position.x;
+                float chPos = character != null ? character.transform.position.x : transform.position.x;
                 int childrenCount = 0;
                 float epsilon = 0.03f;
 
@@ -371,7 +378,7 @@ namespace ZendaRa.StrategyGameKit
 
                     if (!targetCharacterHurBoxArray[maxSorterIndex].Character.Extension.IsDead)
                     {
-                        if (damageBoxData.isPauseOnce)
+                        if (damageBoxData.isPauseOnce && character != null)
                         {
                             character.AnimationBridge.AnimationStuck(1);
                         }
@@ -386,7 +393,7 @@ namespace ZendaRa.StrategyGameKit
                                 parentProjectile.TargetDamagedHashSet.Add(targetCharacterHurBoxArray[maxSorterIndex].Character.Extension.InstanceId);
                                 targetCharacterHurBoxArray[maxSorterIndex].Damage(info);
                                 OnDamage(targetCharacterHurBoxArray[maxSorterIndex].Character);
-                                if (!character.Extension.Attacks.ThisAttackDamagedCharacterList.Contains(targetCharacterHurBoxArray[maxSorterIndex].Character))
+                                if (character != null && !character.Extension.Attacks.ThisAttackDamagedCharacterList.Contains(targetCharacterHurBoxArray[maxSorterIndex].Character))
                                 {
                                     character.Extension.Attacks.ThisAttackDamagedCharacterList.Add(targetCharacterHurBoxArray[maxSorterIndex].Character);
                                 }
@@ -396,7 +403,7 @@ namespace ZendaRa.StrategyGameKit
                         {
                             targetCharacterHurBoxArray[maxSorterIndex].Damage(info);
                             OnDamage(targetCharacterHurBoxArray[maxSorterIndex].Character);
-                            if (!character.Extension.Attacks.ThisAttackDamagedCharacterList.Contains(targetCharacterHurBoxArray[maxSorterIndex].Character))
+                            if (character != null && !character.Extension.Attacks.ThisAttackDamagedCharacterList.Contains(targetCharacterHurBoxArray[maxSorterIndex].Character))
                             {
                                 character.Extension.Attacks.ThisAttackDamagedCharacterList.Add(targetCharacterHurBoxArray[maxSorterIndex].Character);
                             }
@@ -447,7 +454,7 @@ namespace ZendaRa.StrategyGameKit
                                 parentProjectile.TargetDamagedHashSet.Add(targetCharacterHurBoxArray[i].Character.Extension.InstanceId);
                                 targetCharacterHurBoxArray[i].Damage(info);
                             OnDamage(targetCharacterHurBoxArray[i].Character);
-                            if (!character.Extension.Attacks.ThisAttackDamagedCharacterList.Contains(targetCharacterHurBoxArray[i].Character))
+                            if (character != null && !character.Extension.Attacks.ThisAttackDamagedCharacterList.Contains(targetCharacterHurBoxArray[i].Character))
                             {
                                 character.Extension.Attacks.ThisAttackDamagedCharacterList.Add(targetCharacterHurBoxArray[i].Character);
                             }
@@ -456,7 +463,7 @@ namespace ZendaRa.StrategyGameKit
                         {
                             targetCharacterHurBoxArray[i].Damage(info);
                             OnDamage(targetCharacterHurBoxArray[i].Character);
-                            if (!character.Extension.Attacks.ThisAttackDamagedCharacterList.Contains(targetCharacterHurBoxArray[i].Character))
+                            if (character != null && !character.Extension.Attacks.ThisAttackDamagedCharacterList.Contains(targetCharacterHurBoxArray[i].Character))
                             {
                                 character.Extension.Attacks.ThisAttackDamagedCharacterList.Add(targetCharacterHurBoxArray[i].Character);
                             }
@@ -488,7 +495,7 @@ namespace ZendaRa.StrategyGameKit
                         spriteRenderer[count3].sortingOrder = targetCharacterHurBoxArray[maxSorterIndex].Character.Extension.SkeletonMesRender[0].sortingOrder + 1;
                     }
                 }
-                if (damageBoxData.isPauseOnce)
+                if (damageBoxData.isPauseOnce && character != null)
                 {
                     character.AnimationBridge.AnimationStuck(count2);
                 }
@@ -548,7 +555,7 @@ namespace ZendaRa.StrategyGameKit
                         {
                             Vector3 pos;
                             pos = new Vector3(damageBoxData.particleOffset.x, damageBoxData.particleOffset.y, 0);
-                            damageBoxParticle = Singleton<ParticleManager>.Instance.PlayEffectWithRotation(damageBoxData.effectResourcePath, pos + damageBox.transform.position, Quaternion.identity, null, character.Extension.FacingDirection, false, damageBoxData.particleDuration);
+                            damageBoxParticle = Singleton<ParticleManager>.Instance.PlayEffectWithRotation(damageBoxData.effectResourcePath, pos + damageBox.transform.position, Quaternion.identity, null, character != null ? character.Extension.FacingDirection : 1, false, damageBoxData.particleDuration);
                         }
                     }
                     else
@@ -557,12 +564,12 @@ namespace ZendaRa.StrategyGameKit
                         if (damageBoxData.particleOffsetType == OffsetType.World)
                         {
                             pos = new Vector3(damageBoxData.particleOffset.x, damageBoxData.particleOffset.y, 0);
-                            damageBoxParticle = Singleton<ParticleManager>.Instance.PlayEffectWithRotation(damageBoxData.effectResourcePath, pos + damageBox.transform.position, Quaternion.identity, null, character.Extension.FacingDirection, false, damageBoxData.particleDuration);  
+                            damageBoxParticle = Singleton<ParticleManager>.Instance.PlayEffectWithRotation(damageBoxData.effectResourcePath, pos + damageBox.transform.position, Quaternion.identity, null, character != null ? character.Extension.FacingDirection : 1, false, damageBoxData.particleDuration);  
                         }
                         else {
                             pos = new Vector3(damageBoxData.particleOffset.x * Mathf.Cos(damageBox.transform.rotation.eulerAngles.z * Mathf.PI / 180) - damageBoxData.particleOffset.y * Mathf.Sin(damageBox.transform.rotation.eulerAngles.z * Mathf.PI / 180), damageBoxData.particleOffset.x * Mathf.Sin(damageBox.transform.rotation.eulerAngles.z * Mathf.PI / 180) + damageBoxData.particleOffset.y * Mathf.Cos(damageBox.transform.rotation.eulerAngles.z * Mathf.PI / 180), 0);
 
-                            damageBoxParticle = Singleton<ParticleManager>.Instance.PlayEffectWithRotation(damageBoxData.effectResourcePath, pos + damageBox.transform.position, damageBox.transform.rotation, null, character.Extension.FacingDirection, false, damageBoxData.particleDuration);  
+                            damageBoxParticle = Singleton<ParticleManager>.Instance.PlayEffectWithRotation(damageBoxData.effectResourcePath, pos + damageBox.transform.position, damageBox.transform.rotation, null, character != null ? character.Extension.FacingDirection : 1, false, damageBoxData.particleDuration);  
                         }
                     }
                 }

@@ -110,8 +110,8 @@ namespace ZendaRa.StrategyGameKit
                         // attackDataList order, not in the order the ids appear in attackId_2.
                         if (StrategyGameData.Instance.attackDataConfig.attackDataList[i].id == characterAttackDatas[j] && StrategyGameData.Instance.attackDataConfig.attackDataList[i].isActive)
                         {
-                            PlayerPrefsX.SetStringArray(mKey, new string[] { StrategyGameData.Instance.attackDataConfig.attackDataList[i].id });
                             fightMagicCandidateList.Add(StrategyGameData.Instance.attackDataConfig.attackDataList[i].id);
+                            PlayerPrefsX.SetStringArray(mKey, fightMagicCandidateList.ToArray());
                         }
                     }
                 }
