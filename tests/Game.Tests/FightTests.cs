@@ -218,6 +218,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AReusedDamageBoxSortsItsNewEffect()
+        {
+            var game = TestFight();
+            var data = StrategyGameData.Instance.attackDataConfig.damageBoxDataDictionary["100001"];
+            data.effectResourcePath = "Gold";
+            DamageBox_Warrior.CreateDamageBox(data, Hero, new DamageBoxInfo());
+            game.Run("wait 0.3");
+            var info = new DamageBoxInfo();
+            DamageBox_Warrior.CreateDamageBox(data, Hero, info);
+            Assert.Equal("Character", info.DamageBoxEffectGameObject.GetComponent<ParticleSystemRenderer>().sortingLayerName);
+        }
+
+        [Fact]
         public void AnEffectPlayedForAGivenTimeLastsItsOwnTimeWhenPlayedAgain()
         {
             var game = TestFight();
