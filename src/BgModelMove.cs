@@ -112,7 +112,7 @@ public class BgModelMove : MonoBehaviour
     {
         transform.DOMoveX(transform.position.x + moveSize * itemHorizontalSpace, 0.5f).OnComplete(() =>
         {
-            transform.position = new Vector3(Mathf.Floor(transform.position.x / itemHorizontalSpace + 0.5f) * itemHorizontalSpace, transform.position.y, transform.position.z);
+            transform.position = new Vector3(Mathf.Round(transform.position.x / itemHorizontalSpace) * itemHorizontalSpace, transform.position.y, transform.position.z);
         });
     }
 }

@@ -15,7 +15,7 @@ public class TimeMachine : MonoBehaviour {
 
         if (Input.GetKeyDown(KeyCode.DownArrow))
         {
-            Time.timeScale = Mathf.Max(0, Mathf.Floor((Time.timeScale - 0.2f) * 10 + 0.5f) / 10);
+            Time.timeScale = Mathf.Max(0, Mathf.Round((Time.timeScale - 0.2f) * 10) / 10);
         }
 
         if (Input.GetKeyDown(KeyCode.Space))

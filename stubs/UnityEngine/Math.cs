@@ -523,6 +523,7 @@ namespace UnityEngine
         }
 
         public static float Floor(float f) => MathF.Floor(f);
+        public static float Round(float f) => MathF.Round(f);
         public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
         public static float Sqrt(float f) => MathF.Sqrt(f);
         public static float Sin(float f) => MathF.Sin(f);
