@@ -42,8 +42,8 @@ public class BuffSystem : MonoBehaviour
 			buff = sufferer.gameObject.AddComponent(type) as Buff;
 			buff.Init(buffInfo, causer, sufferer);
 		}
-		int angle = ((!(sufferer.transform.position.x > causer.transform.position.x)) ? (-1) : 1);
-		Singleton<ParticleManager>.Instance.PlayEffectWithRotation(buffInfo.BuffData.effectResourcePath, sufferer.transform.position, sufferer.transform.rotation, sufferer.transform, angle);
+		int direction = sufferer.transform.position.x > causer.transform.position.x ? 1 : -1;
+		Singleton<ParticleManager>.Instance.PlayEffectWithRotation(buffInfo.BuffData.effectResourcePath, sufferer.transform.position, sufferer.transform.rotation, sufferer.transform, direction);
 	}
 
 	public void ForceRemoveSingleBuff(BuffType buffType, Character sufferer)
@@ -73,11 +73,11 @@ public class BuffSystem : MonoBehaviour
 
 	public void ForceRemoveAllBuff(Character character)
 	{
-		Buff[] componentsInChildren = character.GetComponentsInChildren<Buff>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Buff[] buffs = character.GetComponentsInChildren<Buff>();
+		for (int i = 0; i < buffs.Length; i++)
 		{
-			componentsInChildren[i].OnRemove();
-			Object.Destroy(componentsInChildren[i]);
+			buffs[i].OnRemove();
+			Object.Destroy(buffs[i]);
 		}
 		character.Extension.BuffList.Clear();
 	}
