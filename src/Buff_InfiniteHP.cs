@@ -10,8 +10,8 @@ public class Buff_InfiniteHP : Buff
     {
         base.Init(buffInfo, character_causer, character_goal);
         this.realMaxHP = character_goal.Extension.MaxBlood;
-        character_goal.Extension.MaxBlood = 2.1474836E+09f;
-        character_goal.Extension.SetBlood(2.1474836E+09f, false);
+        character_goal.Extension.MaxBlood = int.MaxValue;
+        character_goal.Extension.SetBlood(int.MaxValue, false);
         this.hurtBox = character_goal.Extension.CharacterHurtBox;
         this.hurtBox.ChangeHPEvent += new EventHandler<ChangeHPEventArgs>(this.OnHPChanged);
     }
@@ -30,7 +30,7 @@ public class Buff_InfiniteHP : Buff
     {
         if (this.character_goal.Extension.Blood <= 0f)
         {
-            this.character_goal.Extension.SetBlood(2.1474836E+09f, false);
+            this.character_goal.Extension.SetBlood(int.MaxValue, false);
         }
     }
 }
