@@ -29,9 +29,9 @@ public class CharacterSelectItem : MonoBehaviour
     Text goldCost;
     Text adsCost;
     Text diamondCost;
-    Text goldTest;
-    Text adsTest;
-    Text diamondTest;
+    Text goldUnlockText;
+    Text adsUnlockText;
+    Text diamondUnlockText;
 
     //解锁特效和动画播放长度
     float ParticleSystemTime;
@@ -69,13 +69,13 @@ public class CharacterSelectItem : MonoBehaviour
             goldCost = transform.Find("Canvas/goldunlock/coinText").GetComponent<Text>();
             adsCost = transform.Find("Canvas/adsunlock/coinText").GetComponent<Text>();
             diamondCost = transform.Find("Canvas/diamondunlock/coinText").GetComponent<Text>();
-            goldTest = transform.Find("Canvas/goldunlock/goldunlock/Text").GetComponent<Text>();
-            adsTest = transform.Find("Canvas/adsunlock/adsunlock/Text").GetComponent<Text>();
-            diamondTest = transform.Find("Canvas/diamondunlock/diamondunlock/Text").GetComponent<Text>();
+            goldUnlockText = transform.Find("Canvas/goldunlock/goldunlock/Text").GetComponent<Text>();
+            adsUnlockText = transform.Find("Canvas/adsunlock/adsunlock/Text").GetComponent<Text>();
+            diamondUnlockText = transform.Find("Canvas/diamondunlock/diamondunlock/Text").GetComponent<Text>();
             //解锁按钮初始化（本地化文字）
-            goldTest.text = LTLocalization.GetText("1015");
-            adsTest.text = LTLocalization.GetText("1015");
-            diamondTest.text = LTLocalization.GetText("1015");
+            goldUnlockText.text = LTLocalization.GetText("1015");
+            adsUnlockText.text = LTLocalization.GetText("1015");
+            diamondUnlockText.text = LTLocalization.GetText("1015");
             //等级处理
             if (isUnlock)
             {
@@ -164,12 +164,12 @@ public class CharacterSelectItem : MonoBehaviour
                 goldUnlockObj.gameObject.SetActive(true);
                 if (StrategyGameKit.StrategyGameData.Instance.profile.Gold < StrategyGameKit.StrategyGameData.Instance.characterDataConfig.characterDataDictionary[characterId].zendaRaObject.goldNeed)
                 {
-                    goldTest.color = Color.red;
+                    goldUnlockText.color = Color.red;
                     goldCost.color = Color.red;
                 }
                 else
                 {
-                    goldTest.color = Color.green;
+                    goldUnlockText.color = Color.green;
                     goldCost.color = Color.green;
                 }
             }
@@ -183,12 +183,12 @@ public class CharacterSelectItem : MonoBehaviour
                 adsUnlockObj.gameObject.SetActive(true);
                 if (StrategyGameKit.StrategyGameData.Instance.profile.AdsCount < StrategyGameKit.StrategyGameData.Instance.characterDataConfig.characterDataDictionary[characterId].zendaRaObject.adsNeed)
                 {
-                    adsTest.color = Color.red;
+                    adsUnlockText.color = Color.red;
                     adsCost.color = Color.red;
                 }
                 else
                 {
-                    adsTest.color = Color.green;
+                    adsUnlockText.color = Color.green;
                     adsCost.color = Color.green;
                 }
             }
@@ -202,12 +202,12 @@ public class CharacterSelectItem : MonoBehaviour
                 diamondUnlockObj.gameObject.SetActive(true);
                 if (StrategyGameKit.StrategyGameData.Instance.profile.Diamond < StrategyGameKit.StrategyGameData.Instance.characterDataConfig.characterDataDictionary[characterId].zendaRaObject.diamondNeed)
                 {
-                    diamondTest.color = Color.red;
+                    diamondUnlockText.color = Color.red;
                     diamondCost.color = Color.red;
                 }
                 else
                 {
-                    diamondTest.color = Color.green;
+                    diamondUnlockText.color = Color.green;
                     diamondCost.color = Color.green;
                 }
             }

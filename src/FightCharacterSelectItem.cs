@@ -28,7 +28,7 @@ public class FightCharacterSelectItem : PoolObject
 
     Image playerImage;
 
-    Text enemyText;
+    Text rageConsumeText;
 
     Transform lockImg;
 
@@ -41,7 +41,7 @@ public class FightCharacterSelectItem : PoolObject
         playerImage = transform.GetChild(0).GetChild(0).GetComponent<Image>();
         maskTra = transform.GetChild(0).GetChild(1);
         checkTra = transform.GetChild(0).GetChild(2);
-        enemyText = transform.Find("Image/Image/Text").GetComponent<Text>();
+        rageConsumeText = transform.Find("Image/Image/Text").GetComponent<Text>();
         lockImg = transform.Find("button_player/lock");
     }
 
@@ -52,13 +52,13 @@ public class FightCharacterSelectItem : PoolObject
         this.characterId = characterId;
 
         this.callback = callback;
-        int num = 0;       
-        enemyText.text = StrategyGameData.Instance.characterDataConfig.characterDataDictionary[characterId].RageConsume.ToString();
+        int characterIndex = 0;       
+        rageConsumeText.text = StrategyGameData.Instance.characterDataConfig.characterDataDictionary[characterId].RageConsume.ToString();
         if (StrategyGameData.Instance.characterDataConfig.characterDataList.Contains(StrategyGameData.Instance.characterDataConfig.characterDataDictionary[characterId]))
         {
-            num = StrategyGameData.Instance.characterDataConfig.characterDataList.IndexOf(StrategyGameData.Instance.characterDataConfig.characterDataDictionary[characterId]);
+            characterIndex = StrategyGameData.Instance.characterDataConfig.characterDataList.IndexOf(StrategyGameData.Instance.characterDataConfig.characterDataDictionary[characterId]);
         }
-        playerImage.sprite = WarriorGameData.Instance.UISpriteArray.playerSprites[num];
+        playerImage.sprite = WarriorGameData.Instance.UISpriteArray.playerSprites[characterIndex];
         switch (status)
         {
             case FightCharacterSelectItemStatus.Locked:

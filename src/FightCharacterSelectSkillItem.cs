@@ -19,9 +19,9 @@ public class FightCharacterSelectSkillItem : PoolObject
 
     Button clickButton;
 
-    Image playerImage;
+    Image skillImage;
 
-    Text enemyText;
+    Text cdText;
     Text levelText;
 
     Transform lockImg;
@@ -36,10 +36,10 @@ public class FightCharacterSelectSkillItem : PoolObject
         base.InitOnce();
         clickButton = gameObject.GetComponentInChildren<Button>();
         clickButton.onClick.AddListener(OnSelectedButtonClick);
-        playerImage = transform.GetChild(0).GetChild(0).GetComponent<Image>();
+        skillImage = transform.GetChild(0).GetChild(0).GetComponent<Image>();
         maskTra = transform.GetChild(0).GetChild(1);
         checkTra = transform.GetChild(0).GetChild(2);
-        enemyText = transform.Find("Image/Image/Text").GetComponent<Text>();
+        cdText = transform.Find("Image/Image/Text").GetComponent<Text>();
         levelText = transform.Find("Image/Image/level").GetComponent<Text>();
         lockImg = transform.Find("button_player/lock");
     }
@@ -55,15 +55,15 @@ public class FightCharacterSelectSkillItem : PoolObject
         this.skillId = skillId;
 
         this.callback = callback;
-        int num = 0;
+        int attackIndex = 0;
  
-        enemyText.text = StrategyGameData.Instance.attackDataConfig.attackDataDictionary[skillId].CDMax.ToString();
+        cdText.text = StrategyGameData.Instance.attackDataConfig.attackDataDictionary[skillId].CDMax.ToString();
         levelText.text = "LV. " + (StrategyGameData.Instance.attackDataConfig.attackDataDictionary[skillId].Level+1);
         if (StrategyGameData.Instance.attackDataConfig.attackDataList.Contains(StrategyGameData.Instance.attackDataConfig.attackDataDictionary[skillId]))
         {
-            num = StrategyGameData.Instance.attackDataConfig.attackDataList.IndexOf(StrategyGameData.Instance.attackDataConfig.attackDataDictionary[skillId]);
+            attackIndex = StrategyGameData.Instance.attackDataConfig.attackDataList.IndexOf(StrategyGameData.Instance.attackDataConfig.attackDataDictionary[skillId]);
         }
-        playerImage.sprite = WarriorGameData.Instance.UISpriteArray.skillIcons[num - 5];
+        skillImage.sprite = WarriorGameData.Instance.UISpriteArray.skillIcons[attackIndex - 5];
  
 
         switch (status)
