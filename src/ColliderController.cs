@@ -28,7 +28,7 @@ public class ColliderController : MonoBehaviour
 
     private bool enemyRestoreColor;
 
-    MeshRenderer[] dmr;
+    MeshRenderer[] meshRenderers;
 
     private string skillCollider = "SkillCollider";
 
@@ -145,23 +145,23 @@ public class ColliderController : MonoBehaviour
     {
         if (enemyChangeColor)
         {
-            for (int i = 0; i < dmr.Length; i++)
+            for (int i = 0; i < meshRenderers.Length; i++)
             {
-                for (int j = 0; j < dmr[i].materials.Length; j++)
+                for (int j = 0; j < meshRenderers[i].materials.Length; j++)
                 {
-                    dmr[i].materials[j].color = Color.blue;
+                    meshRenderers[i].materials[j].color = Color.blue;
                 }
             }
         }
 
         if (enemyRestoreColor)
         {
-            dmr = transform.parent.GetComponentsInChildren<MeshRenderer>();
-            for (int i = 0; i < dmr.Length; i++)
+            meshRenderers = transform.parent.GetComponentsInChildren<MeshRenderer>();
+            for (int i = 0; i < meshRenderers.Length; i++)
             {
-                for (int j = 0; j < dmr[i].materials.Length; j++)
+                for (int j = 0; j < meshRenderers[i].materials.Length; j++)
                 {
-                    dmr[i].materials[j].color = Color.white;
+                    meshRenderers[i].materials[j].color = Color.white;
                 }
             }
         }
@@ -177,7 +177,7 @@ public class ColliderController : MonoBehaviour
         {
             if (this.gameObject.layer == LayerMask.NameToLayer("Enemy"))
             {
-                dmr = transform.parent.GetComponentsInChildren<MeshRenderer>();
+                meshRenderers = transform.parent.GetComponentsInChildren<MeshRenderer>();
                 enemyChangeColor = true;
                 enemyRestoreColor = false;
             }
@@ -186,7 +186,7 @@ public class ColliderController : MonoBehaviour
         {
             if (this.gameObject.layer == LayerMask.NameToLayer("Player"))
             {
-                dmr = transform.parent.GetComponentsInChildren<MeshRenderer>();
+                meshRenderers = transform.parent.GetComponentsInChildren<MeshRenderer>();
                 enemyChangeColor = true;
                 enemyRestoreColor = false;
             }
