@@ -606,11 +606,11 @@ public class AI_Mx100 : AI
         }
 
         #region [Check reloading]
-        float max_cd_config = -1;
+        float attackDistance = -1;
         if (character.CharacterData.attackDistance_1 < 0)
         {
-            max_cd_config = character.CharacterData.attackDistance_2;
-            if (max_cd_config > minDistance_attack2)
+            attackDistance = character.CharacterData.attackDistance_2;
+            if (attackDistance > minDistance_attack2)
             {
                 hasFindOpponentButCDisNotOver = true;
                 justStopRun = true;
@@ -620,8 +620,8 @@ public class AI_Mx100 : AI
         }
         if (character.CharacterData.attackDistance_2 < 0)
         {
-            max_cd_config = character.CharacterData.attackDistance_1;
-            if (max_cd_config > minDistance_attack1)
+            attackDistance = character.CharacterData.attackDistance_1;
+            if (attackDistance > minDistance_attack1)
             {
                 hasFindOpponentButCDisNotOver = true;
                 justStopRun = true;
@@ -632,8 +632,8 @@ public class AI_Mx100 : AI
 
         if (character.CharacterData.attackDistance_1 > 0 && character.CharacterData.attackDistance_2 > 0)
         {
-            max_cd_config = Mathf.Max(character.CharacterData.attackDistance_1, character.CharacterData.attackDistance_2);
-            if (max_cd_config > minDistance_attack1 || max_cd_config > minDistance_attack2)
+            attackDistance = Mathf.Max(character.CharacterData.attackDistance_1, character.CharacterData.attackDistance_2);
+            if (attackDistance > minDistance_attack1 || attackDistance > minDistance_attack2)
             {
                 hasFindOpponentButCDisNotOver = true;
                 justStopRun = true;

@@ -665,14 +665,14 @@ public class AI_Mx104 : ZendaRa.StrategyGameKit.AI
             return;
         }
 
-        float minDistanceMin = -1;
+        float attackDistance = -1;
         if (this.character.CharacterData.attackDistance_1 < 0)
         {
             // 如果自己装备的是单个武器
             // 如果自己的攻击距离比敌人距离还短
             // 但是技能又没转好
-            minDistanceMin = this.character.CharacterData.attackDistance_2;
-            if (minDistanceMin > this.minDistance_attack2)
+            attackDistance = this.character.CharacterData.attackDistance_2;
+            if (attackDistance > this.minDistance_attack2)
             {
                 // 那么将 hasFindOpponent 为 true
                 // 这样应用AI的角色将会先站着不动
@@ -685,8 +685,8 @@ public class AI_Mx104 : ZendaRa.StrategyGameKit.AI
         }
         if (this.character.CharacterData.attackDistance_2 < 0)
         {
-            minDistanceMin = this.character.CharacterData.attackDistance_1;
-            if (minDistanceMin > this.minDistance_attack1)
+            attackDistance = this.character.CharacterData.attackDistance_1;
+            if (attackDistance > this.minDistance_attack1)
             {
                 this.hasFindOpponentButCDisNotOver = true;
                 this.justStopRun = true;
@@ -698,8 +698,8 @@ public class AI_Mx104 : ZendaRa.StrategyGameKit.AI
         {
             // 上面的条件不满足说明自己有2把武器
             // 那么取收到两把武器影响最大的那把武器的攻击距离
-            minDistanceMin = Mathf.Max(this.character.CharacterData.attackDistance_1, this.character.CharacterData.attackDistance_2);
-            if (minDistanceMin > this.minDistance_attack1 || minDistanceMin > this.minDistance_attack2)
+            attackDistance = Mathf.Max(this.character.CharacterData.attackDistance_1, this.character.CharacterData.attackDistance_2);
+            if (attackDistance > this.minDistance_attack1 || attackDistance > this.minDistance_attack2)
             {
                 this.hasFindOpponentButCDisNotOver = true;
                 this.justStopRun = true;
