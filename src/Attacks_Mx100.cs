@@ -301,7 +301,7 @@ public class Attacks_Mx100 : Attacks_Customized {
         // The cooldown restarts only if it had already run out; an interrupted attack keeps any
         // cooldown time still remaining, and no dodge roll is made.
         if (AttackList[CurrentAttack].CurrentCD < 0)
-            AttackList[CurrentAttack].CurrentCD = AttackList[CurrentAttack].attackData.CDMax;;
+            AttackList[CurrentAttack].CurrentCD = AttackList[CurrentAttack].attackData.CDMax;
         StopAllCoroutines();
         if (character.Extension.WaistRotator != null) {
             character.Extension.WaistRotator.ReturnInitRotation();
