@@ -15,8 +15,8 @@ public class AttackButtonControl : ZendaRa.StrategyGameKit.BaseInput {
         var skillList= ZendaRa.StrategyGameKit.StrategyGameData.Instance.fightCandidateConfig.FightMagiCandidateList;
         for (int i = 0; i < skillList.Count; i++)
         {
-            var obj = (Resources.Load("" + "View/Common/CombatSkill")) as GameObject;
-            var item = Instantiate<GameObject>(obj);
+            var prefab = Resources.Load("View/Common/CombatSkill") as GameObject;
+            var item = Instantiate<GameObject>(prefab);
             item.transform.SetParent(parentTran);
             item.transform.localScale = Vector3.one;
             item.GetComponent<RectTransform>().anchoredPosition = new Vector3(i * 140+60, 0, 0);

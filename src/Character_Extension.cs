@@ -519,9 +519,9 @@ public class Character_Extension : MonoBehaviour///纯拓展，外部不耦合
                     {
                         if (DiamondAnim == null)
                         {
-                            GameObject original = Resources.Load("Particle/Prefab/zuanshi") as GameObject;
+                            GameObject prefab = Resources.Load("Particle/Prefab/zuanshi") as GameObject;
 
-                            DiamondAnim = Instantiate(original, diamondPoint);
+                            DiamondAnim = Instantiate(prefab, diamondPoint);
 
                             DiamondAnim.transform.localPosition = Vector3.zero;
                         }
@@ -533,9 +533,9 @@ public class Character_Extension : MonoBehaviour///纯拓展，外部不耦合
                     {
                         if (GoldAnim == null)
                         {
-                            GameObject original = Resources.Load("Particle/Prefab/Gold") as GameObject;
+                            GameObject prefab = Resources.Load("Particle/Prefab/Gold") as GameObject;
 
-                            GoldAnim = Instantiate(original, diamondPoint);
+                            GoldAnim = Instantiate(prefab, diamondPoint);
 
                             GoldAnim.transform.localPosition = Vector3.zero;
                         }
@@ -547,9 +547,9 @@ public class Character_Extension : MonoBehaviour///纯拓展，外部不耦合
                     {
                         if (BloodPackAnim == null)
                         {
-                            GameObject original = Resources.Load("need/Prefab/xin") as GameObject;
+                            GameObject prefab = Resources.Load("need/Prefab/xin") as GameObject;
 
-                            BloodPackAnim = Instantiate(original, diamondPoint);
+                            BloodPackAnim = Instantiate(prefab, diamondPoint);
 
                             BloodPackAnim.transform.localPosition = Vector3.zero;
                         }

@@ -197,9 +197,9 @@ public static class ExtensionMethods
         return gameObject.transform.parent.gameObject;
     }
 
-    public static bool HasComponent<T>(this GameObject trans)
+    public static bool HasComponent<T>(this GameObject gameObject)
     {
-        return trans.GetComponents(typeof(T)).Length == 0 ? false : true;
+        return gameObject.GetComponents(typeof(T)).Length == 0 ? false : true;
     }
 
     /// <summary>

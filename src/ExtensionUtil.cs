@@ -38,15 +38,15 @@ public class ExtensionUtil : MonoBehaviour
     }
     private IEnumerator StartAdsorbMove(Transform transform, Transform target, float initStepLength, float stepLengthMax, Action OnComplete)
     {
-        bool flag = true;
-        while (flag){
+        bool moving = true;
+        while (moving){
             Vector3 vec = target.position - transform.position;
             // The step would pass the target when it is longer than the distance left, on any axis
             // and also at no distance. From x 0 toward 1 with step 0.3: at 0.0 the distance 1 is
             // longer, so the transform moves, and at 0.9 the distance 0.1 is shorter, so it snaps.
             if (initStepLength > Mathf.Sqrt(vec.x * vec.x + vec.y * vec.y + vec.z * vec.z)){
                 transform.position = target.position;
-                flag = false;
+                moving = false;
                 if (OnComplete != null){
                     OnComplete();
                 }

@@ -100,9 +100,9 @@ public class FightSceneManager : MonoBehaviour
             Init();
         }
     }
-    void LoadEventSuccess(LoadEvenetType obj)
+    void LoadEventSuccess(LoadEvenetType loadEventType)
     {
-        switch (obj)
+        switch (loadEventType)
         {
             case LoadEvenetType.LOAD_NORMAL:
                 Init();
@@ -162,13 +162,13 @@ public class FightSceneManager : MonoBehaviour
             //根据随机数，生成不同节奏的背景
             if (UnityEngine.Random.Range(0, 1f) < 0.5f)
             {
-                GameObject checkPrefab = Resources.Load("Prefab/Background/MainMissionBG_1") as GameObject;
-                currentBG = Instantiate(checkPrefab, GameObject.FindWithTag("BGRoot").transform);
+                GameObject bgPrefab = Resources.Load("Prefab/Background/MainMissionBG_1") as GameObject;
+                currentBG = Instantiate(bgPrefab, GameObject.FindWithTag("BGRoot").transform);
             }
             else
             {
-                GameObject checkPrefab = Resources.Load("Prefab/Background/MainMissionBG_2") as GameObject;
-                currentBG = Instantiate(checkPrefab, GameObject.FindWithTag("BGRoot").transform);
+                GameObject bgPrefab = Resources.Load("Prefab/Background/MainMissionBG_2") as GameObject;
+                currentBG = Instantiate(bgPrefab, GameObject.FindWithTag("BGRoot").transform);
             }
         }
         else
@@ -179,8 +179,8 @@ public class FightSceneManager : MonoBehaviour
             }
             gameObject.AddComponent<EnemyFactory>();
             //获取背景
-            GameObject checkPrefab = Resources.Load("Prefab/Background/EndlessBG") as GameObject;
-            currentBG = Instantiate(checkPrefab, GameObject.FindWithTag("BGRoot").transform);
+            GameObject bgPrefab = Resources.Load("Prefab/Background/EndlessBG") as GameObject;
+            currentBG = Instantiate(bgPrefab, GameObject.FindWithTag("BGRoot").transform);
             EndlessTotalFuck = 0;
             EndlessTotalExp = 0f;
         }

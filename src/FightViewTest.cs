@@ -243,15 +243,15 @@ public class FightViewTest : BaseView
     }
 
     float value;
-    float a;
+    float sliderValue;
     void SliderChange()
     {
         value += 0.005f;
         value = value - (int)value;
         for (int i = 0; i < groundSliders.Length; i++)
         {
-            a = value + i * 0.1f - (int)(value + i * 0.1f);
-            groundSliders[i].value = a;
+            sliderValue = value + i * 0.1f - (int)(value + i * 0.1f);
+            groundSliders[i].value = sliderValue;
         }
     }
 
