@@ -171,7 +171,7 @@ public class Projectile_SingleDamage : Projectile_Evo
         }
         else
         {
-            addValue = (int)(groundSortingOrderMin + ((sortingFactor - 0.9f) / 3.1999998f * (groundSortingOrderMax - groundSortingOrderMin)));
+            addValue = (int)(groundSortingOrderMin + ((sortingFactor - 0.9f) / (4.1f - 0.9f) * (groundSortingOrderMax - groundSortingOrderMin)));
         }
         
         for (int i = 0; i < spriteRendererConfig.Length; i++)
