@@ -82,7 +82,7 @@ public class GuideManager : MonoBehaviour
                         StartCoroutine(GetFightRoot(gd));
                         break;
                     default:
-                        GameObject gvp = Instantiate(guideViewPrefab) as GameObject;
+                        GameObject gvp = Instantiate(guideViewPrefab);
                         gvp.GetComponent<GuideView_>().guideData = gd;
                         break;
                 }
@@ -148,7 +148,7 @@ public class GuideManager : MonoBehaviour
             }
             yield return Yielders.GetWaitForSeconds(Time.deltaTime);
         }
-        var gvp = Instantiate(guideViewPrefab) as GameObject;
+        var gvp = Instantiate(guideViewPrefab);
         gvp.GetComponent<GuideView_>().guideData = gd;
         StopCoroutine("GetReturnRoot");
     }
@@ -171,7 +171,7 @@ public class GuideManager : MonoBehaviour
             }
             yield return null;
         }
-        var gvp = Instantiate(guideViewPrefab) as GameObject;
+        var gvp = Instantiate(guideViewPrefab);
         gvp.GetComponent<GuideView_>().guideData = gd;
         StopCoroutine("GetFightRoot");
     }

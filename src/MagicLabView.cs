@@ -665,8 +665,7 @@ public class MagicLabView : BaseView
     /// <returns>找到的Transform</returns>
     private Transform getTransform(string path)
     {
-        var p = transform.Find(path);
-        return p;
+        return transform.Find(path);
     }
     /// <summary>
     /// 用于绑事件
@@ -757,8 +756,7 @@ public class MagicLabView : BaseView
     {
 
 
-        var i = currentSkillIndex;
-        return attackDataList[i];
+        return attackDataList[currentSkillIndex];
     }
     /// <summary>
     /// 用来获得当前等级的魔法技能数据
@@ -785,8 +783,7 @@ public class MagicLabView : BaseView
             skillId = IDAssemble(ad.id,ad.Level + 2);
         }
 
-        var sld = StrategyGameData.Instance.skillLevelConfig.SkillLevelDataDictionary[skillId];
-        return sld;
+        return StrategyGameData.Instance.skillLevelConfig.SkillLevelDataDictionary[skillId];
     }
     /// <summary>
     /// 拼接魔法技能等级ID

@@ -475,15 +475,15 @@ public class TeachingStage : MonoBehaviour {
         player = FightSceneManager.Instance.MainPlayer;
 
         goCache = Resources.Load("need/Prefab/xinshouyindao_shouzhi") as GameObject;
-        walkToGameObject = GameObject.Instantiate(goCache, walkToPosition, Quaternion.identity) as GameObject;
+        walkToGameObject = GameObject.Instantiate(goCache, walkToPosition, Quaternion.identity);
 
         teachingStageUIGO = Resources.Load("View/FightScene/TeachingStage") as GameObject;
 
         xinshouyindaoquanGO= Resources.Load("need/Prefab/xinshouyindao_quan") as GameObject;
-        xinshouyindaoquan = GameObject.Instantiate(xinshouyindaoquanGO) as GameObject;
+        xinshouyindaoquan = GameObject.Instantiate(xinshouyindaoquanGO);
 
         nvdeGO = Resources.Load("Prefab/HomeScene/Converstation") as GameObject;
-        nvde = GameObject.Instantiate(nvdeGO, GameObject.Find("UIRoot").transform) as GameObject;
+        nvde = GameObject.Instantiate(nvdeGO, GameObject.Find("UIRoot").transform);
         nvde.GetComponent<RectTransform>().position = new Vector3(4.3f, 0.5f);
         nvde.GetComponentInChildren<XJText>().textKey = 9001;
         nvde.GetComponentInChildren<XJText>().SetValue();

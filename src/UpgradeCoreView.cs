@@ -63,8 +63,7 @@ public class UpgradeCoreView : BaseView
         int level = StrategyGameData.Instance.characterDataConfig.characterDataDictionary["998"].Level;
         if (level == 0)
         {
-            Dictionary<string, CharacterData> asd = StrategyGameData.Instance.characterDataConfig.characterDataDictionary;
-            txt_liveBefore.text = asd["998"].hp.ToString();
+            txt_liveBefore.text = StrategyGameData.Instance.characterDataConfig.characterDataDictionary["998"].hp.ToString();
         }
         else
         {
@@ -268,8 +267,7 @@ public class UpgradeCoreView : BaseView
         int level = StrategyGameData.Instance.characterDataConfig.characterDataDictionary["998"].Level;
         level += 3;
         string nextid = "998" + level.ToString("D3");
-        CharacterGrowData nextobject = StrategyGameData.Instance.characterGrowDataConfig.characterGrowDataDictionary[nextid];
-        return nextobject;
+        return StrategyGameData.Instance.characterGrowDataConfig.characterGrowDataDictionary[nextid];
     }
 
     
@@ -283,8 +281,7 @@ public class UpgradeCoreView : BaseView
             nextid = "998" + (level - 1).ToString("D3");
             return StrategyGameData.Instance.characterGrowDataConfig.characterGrowDataDictionary[nextid];
         }
-        CharacterGrowData nextobject = StrategyGameData.Instance.characterGrowDataConfig.characterGrowDataDictionary[nextid];
-        return nextobject;
+        return StrategyGameData.Instance.characterGrowDataConfig.characterGrowDataDictionary[nextid];
     }
 
 
