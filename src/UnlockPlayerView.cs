@@ -65,15 +65,15 @@ public class UnlockPlayerView : BaseView
             btn_videoUnlock.transform.parent.gameObject.SetActive(true);
         }
         //设置间距
-        bool b1 = btn_diamondUnlock.transform.parent.gameObject.activeSelf;
-        bool b2 = btn_coinUnlock.transform.parent.gameObject.activeSelf;
-        bool b3 = btn_videoUnlock.transform.parent.gameObject.activeSelf;
+        bool diamondShown = btn_diamondUnlock.transform.parent.gameObject.activeSelf;
+        bool coinShown = btn_coinUnlock.transform.parent.gameObject.activeSelf;
+        bool videoShown = btn_videoUnlock.transform.parent.gameObject.activeSelf;
         hlg.spacing = 0;
-        if ((b1 == b2 && b3 == false) || (b3 == b2 && b1 == false) || (b3 == b1 && b2 == false))
+        if ((diamondShown == coinShown && videoShown == false) || (videoShown == coinShown && diamondShown == false) || (videoShown == diamondShown && coinShown == false))
         {
             hlg.spacing = 100;
         }
-        if( b1 == b2 == b3)
+        if( diamondShown == coinShown == videoShown)
         {
             hlg.spacing = 0;
         }
@@ -183,22 +183,22 @@ public class UnlockPlayerView : BaseView
     //刷新模型
     private void ModelLoad()
     {
-        GameObject aaa = Resources.Load("Prefab/Character/Mx-" + ID) as GameObject;
-        GameObject bbb = GameObject.Instantiate(aaa, stage ,false);
+        GameObject characterPrefab = Resources.Load("Prefab/Character/Mx-" + ID) as GameObject;
+        GameObject model = GameObject.Instantiate(characterPrefab, stage ,false);
         //把不用的脚本删除（节省新开销）
-        UnityEngine.Object.Destroy(bbb.GetComponent<BlastUpMovement_Common>());
-        UnityEngine.Object.Destroy(bbb.GetComponent<AI_Mx100>());
-        UnityEngine.Object.Destroy(bbb.GetComponent<GroundMovement_Mx100>());
-        UnityEngine.Object.Destroy(bbb.GetComponent<Attacks_Mx100>());
-        UnityEngine.Object.Destroy(bbb.GetComponent<DamageMovement_Common>());
-        UnityEngine.Object.Destroy(bbb.GetComponent<IdleMovement_Common>());
-        UnityEngine.Object.Destroy(bbb.GetComponent<DodgeMovement_Common>());
-        UnityEngine.Object.Destroy(bbb.GetComponent<DeathMovement_Common>());
-        UnityEngine.Object.Destroy(bbb.GetComponent<Character>());
+        UnityEngine.Object.Destroy(model.GetComponent<BlastUpMovement_Common>());
+        UnityEngine.Object.Destroy(model.GetComponent<AI_Mx100>());
+        UnityEngine.Object.Destroy(model.GetComponent<GroundMovement_Mx100>());
+        UnityEngine.Object.Destroy(model.GetComponent<Attacks_Mx100>());
+        UnityEngine.Object.Destroy(model.GetComponent<DamageMovement_Common>());
+        UnityEngine.Object.Destroy(model.GetComponent<IdleMovement_Common>());
+        UnityEngine.Object.Destroy(model.GetComponent<DodgeMovement_Common>());
+        UnityEngine.Object.Destroy(model.GetComponent<DeathMovement_Common>());
+        UnityEngine.Object.Destroy(model.GetComponent<Character>());
 
-        bbb.transform.localPosition = Vector3.zero;
-        bbb.transform.localScale = Vector3.one;
-        StartCoroutine(PlayAni(bbb));
+        model.transform.localPosition = Vector3.zero;
+        model.transform.localScale = Vector3.one;
+        StartCoroutine(PlayAni(model));
     }
 
     private IEnumerator PlayAni(GameObject character)

@@ -109,15 +109,15 @@ public class UpgradeCoreView : BaseView
             btn_videoUpgrade.transform.parent.gameObject.SetActive(true);
         }
         //设置间距
-        bool b1 = btn_diamond.transform.parent.gameObject.activeSelf;
-        bool b2 = btn_coinUpgrade.transform.parent.gameObject.activeSelf;
-        bool b3 = btn_videoUpgrade.transform.parent.gameObject.activeSelf;
+        bool diamondShown = btn_diamond.transform.parent.gameObject.activeSelf;
+        bool coinShown = btn_coinUpgrade.transform.parent.gameObject.activeSelf;
+        bool videoShown = btn_videoUpgrade.transform.parent.gameObject.activeSelf;
         hlg.spacing = 0;
-        if ((b1 == b2 && b3 == false) || (b3 == b2 && b1 == false) || (b3 == b1 && b2 == false))
+        if ((diamondShown == coinShown && videoShown == false) || (videoShown == coinShown && diamondShown == false) || (videoShown == diamondShown && coinShown == false))
         {
             hlg.spacing = 100;
         }
-        if (b1 == b2 == b3)
+        if (diamondShown == coinShown == videoShown)
         {
             hlg.spacing = 0;
         }
