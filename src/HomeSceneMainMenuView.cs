@@ -29,7 +29,7 @@ public class HomeSceneMainMenuView : BaseView
     private string originalWeaponId;
     private string originalEquipId;
 
-    private GameObject obj;
+    private GameObject playerModel;
     private GameObject redPointObj;
 
     private Text diamond1Text;
@@ -355,7 +355,7 @@ public class HomeSceneMainMenuView : BaseView
         currentEquipId = StrategyGameData.Instance.profile.EquipId;
         if (originalWeaponId != currentWeaponId)
         {
-            Destroy(obj);
+            Destroy(playerModel);
         }
         if (PlayerPrefs.HasKey(KeyCenter.FIRST_PURCHASE_IS_OVER))
         {
@@ -399,37 +399,37 @@ public class HomeSceneMainMenuView : BaseView
     private void GeneratePlayer()
     {
         string path = "Prefab/Character/Player";
-        var obj_ = Resources.Load(path) as GameObject;
+        var playerPrefab = Resources.Load(path) as GameObject;
 
         string weaponSpriteName = StrategyGameData.Instance.weaponConfig.weaponDataDictionary[currentWeaponId].WeaponSpriteName;
-        obj_.transform.Find("Skeleton/BoneFollow").GetComponent<Spine.Unity.SkeletonAnimation>().initialSkinName = weaponSpriteName;
-        obj_.transform.Find("Skeleton").GetComponent<Spine.Unity.SkeletonAnimation>().initialSkinName = weaponSpriteName;
+        playerPrefab.transform.Find("Skeleton/BoneFollow").GetComponent<Spine.Unity.SkeletonAnimation>().initialSkinName = weaponSpriteName;
+        playerPrefab.transform.Find("Skeleton").GetComponent<Spine.Unity.SkeletonAnimation>().initialSkinName = weaponSpriteName;
 
-        obj = Instantiate(obj_) as GameObject;
-        obj.transform.position = new Vector3(2.8f, 1f, 0);
-        obj.transform.localScale = Vector3.one * 1.2f;
-        obj.transform.Find("Skeleton").GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName = "IDLE0";
-        obj.transform.Find("Skeleton").GetComponent<MeshRenderer>().sortingLayerName = "Background";
-        obj.transform.Find("Skeleton").GetComponent<MeshRenderer>().sortingOrder = 1;
-        obj.transform.Find("Skeleton/BoneFollow").GetComponent<MeshRenderer>().sortingLayerName = "Background";
-        obj.transform.Find("Skeleton/BoneFollow").GetComponent<MeshRenderer>().sortingOrder = 1;
-        obj.transform.Find("Skeleton/Shadow").gameObject.SetActive(false);
+        playerModel = Instantiate(playerPrefab) as GameObject;
+        playerModel.transform.position = new Vector3(2.8f, 1f, 0);
+        playerModel.transform.localScale = Vector3.one * 1.2f;
+        playerModel.transform.Find("Skeleton").GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName = "IDLE0";
+        playerModel.transform.Find("Skeleton").GetComponent<MeshRenderer>().sortingLayerName = "Background";
+        playerModel.transform.Find("Skeleton").GetComponent<MeshRenderer>().sortingOrder = 1;
+        playerModel.transform.Find("Skeleton/BoneFollow").GetComponent<MeshRenderer>().sortingLayerName = "Background";
+        playerModel.transform.Find("Skeleton/BoneFollow").GetComponent<MeshRenderer>().sortingOrder = 1;
+        playerModel.transform.Find("Skeleton/Shadow").gameObject.SetActive(false);
         //销毁玩家组件
-        Destroy(obj.GetComponent<Freezemovement>());
-        Destroy(obj.GetComponent<DizzyMovement>());
-        Destroy(obj.GetComponent<Attacks_Player>());
-        Destroy(obj.GetComponent<IdleMovement_Common>());
-        Destroy(obj.GetComponent<DamageMovement_Common>());
-        Destroy(obj.GetComponent<PlayerSkillController>());
-        Destroy(obj.GetComponent<DeathMovement_Common>());
-        Destroy(obj.GetComponent<GroundMovement_Mx100>());
-        Destroy(obj.GetComponent<ZendaRa.StrategyGameKit.Character>());
-        Destroy(obj.transform.Find("Collider").GetComponent<BoxCollider2D>());
+        Destroy(playerModel.GetComponent<Freezemovement>());
+        Destroy(playerModel.GetComponent<DizzyMovement>());
+        Destroy(playerModel.GetComponent<Attacks_Player>());
+        Destroy(playerModel.GetComponent<IdleMovement_Common>());
+        Destroy(playerModel.GetComponent<DamageMovement_Common>());
+        Destroy(playerModel.GetComponent<PlayerSkillController>());
+        Destroy(playerModel.GetComponent<DeathMovement_Common>());
+        Destroy(playerModel.GetComponent<GroundMovement_Mx100>());
+        Destroy(playerModel.GetComponent<ZendaRa.StrategyGameKit.Character>());
+        Destroy(playerModel.transform.Find("Collider").GetComponent<BoxCollider2D>());
 
-        CharacterSelectItem item= obj.AddComponent<CharacterSelectItem>();
+        CharacterSelectItem item= playerModel.AddComponent<CharacterSelectItem>();
         item.Init(SelectItemType.Player, 0, 0, string.Empty, false);
 
-        Character character = obj.GetComponent<ZendaRa.StrategyGameKit.Character>();
+        Character character = playerModel.GetComponent<ZendaRa.StrategyGameKit.Character>();
     }
 
     /// <summary>
