@@ -55,7 +55,7 @@ public class MapView : BaseView
     private Image map7Image;
     private Transform parentTran;
     private GameObject prefab;
-    private GameObject obj;
+    private GameObject fightingObj;
 
     private Button chestRewardBtn;
     private GameObject redPointObj;
@@ -930,11 +930,11 @@ public class MapView : BaseView
                     {
                         if (currentHighChapter == chapterDataList[j].chapter && chapterDataList[j].chapterList[k] == stageDataList[i].id)
                         {
-                            int chapter = k % 7;
+                            int stageSlot = k % 7;
                             if (stageDataList[k + j * 7 + 1].stageNum < stageDataDictionary[currentStageId].stageNum)
                             {
 
-                                switch (chapter)
+                                switch (stageSlot)
                                 {
                                     case 0:
                                         mapObj.transform.Find("flag/flag1").gameObject.SetActive(true);
@@ -965,7 +965,7 @@ public class MapView : BaseView
                             {
                                 if (i == stageDataList.Count - 1)
                                 {
-                                    switch (chapter)
+                                    switch (stageSlot)
                                     {
                                         case 0:
                                             mapObj.transform.Find("Button_2").GetComponent<Image>().color = coverColor;
@@ -1027,18 +1027,18 @@ public class MapView : BaseView
                                 }
                                 if (PlayerPrefs.GetInt("ClearanceStage") == 0)
                                 {
-                                    switch (chapter)
+                                    switch (stageSlot)
                                     {
                                         case 0:
                                             parentTran = mapObj.transform.Find("flag/fight1").transform;
                                             if (prefab == null)
                                             {
                                                 prefab = Resources.Load("View/HomeScene/fighting") as GameObject;
-                                                obj = Instantiate(prefab);
-                                                obj.transform.SetParent(parentTran);
-                                                obj.transform.localPosition = Vector3.zero;
-                                                obj.transform.localScale = Vector3.one * 120;
-                                                obj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
+                                                fightingObj = Instantiate(prefab);
+                                                fightingObj.transform.SetParent(parentTran);
+                                                fightingObj.transform.localPosition = Vector3.zero;
+                                                fightingObj.transform.localScale = Vector3.one * 120;
+                                                fightingObj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
                                             }
                                             break;
                                         case 1:
@@ -1046,11 +1046,11 @@ public class MapView : BaseView
                                             if (prefab == null)
                                             {
                                                 prefab = Resources.Load("View/HomeScene/fighting") as GameObject;
-                                                obj = Instantiate(prefab);
-                                                obj.transform.SetParent(parentTran);
-                                                obj.transform.localPosition = Vector3.zero;
-                                                obj.transform.localScale = Vector3.one * 120;
-                                                obj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
+                                                fightingObj = Instantiate(prefab);
+                                                fightingObj.transform.SetParent(parentTran);
+                                                fightingObj.transform.localPosition = Vector3.zero;
+                                                fightingObj.transform.localScale = Vector3.one * 120;
+                                                fightingObj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
                                             }
                                             break;
                                         case 2:
@@ -1058,11 +1058,11 @@ public class MapView : BaseView
                                             if (prefab == null)
                                             {
                                                 prefab = Resources.Load("View/HomeScene/fighting") as GameObject;
-                                                obj = Instantiate(prefab);
-                                                obj.transform.SetParent(parentTran);
-                                                obj.transform.localPosition = Vector3.zero;
-                                                obj.transform.localScale = Vector3.one * 120;
-                                                obj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
+                                                fightingObj = Instantiate(prefab);
+                                                fightingObj.transform.SetParent(parentTran);
+                                                fightingObj.transform.localPosition = Vector3.zero;
+                                                fightingObj.transform.localScale = Vector3.one * 120;
+                                                fightingObj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
                                             }
                                             break;
                                         case 3:
@@ -1070,11 +1070,11 @@ public class MapView : BaseView
                                             if (prefab == null)
                                             {
                                                 prefab = Resources.Load("View/HomeScene/fighting") as GameObject;
-                                                obj = Instantiate(prefab);
-                                                obj.transform.SetParent(parentTran);
-                                                obj.transform.localPosition = Vector3.zero;
-                                                obj.transform.localScale = Vector3.one * 120;
-                                                obj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
+                                                fightingObj = Instantiate(prefab);
+                                                fightingObj.transform.SetParent(parentTran);
+                                                fightingObj.transform.localPosition = Vector3.zero;
+                                                fightingObj.transform.localScale = Vector3.one * 120;
+                                                fightingObj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
                                             }
                                             break;
                                         case 4:
@@ -1082,11 +1082,11 @@ public class MapView : BaseView
                                             if (prefab == null)
                                             {
                                                 prefab = Resources.Load("View/HomeScene/fighting") as GameObject;
-                                                obj = Instantiate(prefab);
-                                                obj.transform.SetParent(parentTran);
-                                                obj.transform.localPosition = Vector3.zero;
-                                                obj.transform.localScale = Vector3.one * 120;
-                                                obj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
+                                                fightingObj = Instantiate(prefab);
+                                                fightingObj.transform.SetParent(parentTran);
+                                                fightingObj.transform.localPosition = Vector3.zero;
+                                                fightingObj.transform.localScale = Vector3.one * 120;
+                                                fightingObj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
                                             }
                                             break;
                                         case 5:
@@ -1094,11 +1094,11 @@ public class MapView : BaseView
                                             if (prefab == null)
                                             {
                                                 prefab = Resources.Load("View/HomeScene/fighting") as GameObject;
-                                                obj = Instantiate(prefab);
-                                                obj.transform.SetParent(parentTran);
-                                                obj.transform.localPosition = Vector3.zero;
-                                                obj.transform.localScale = Vector3.one * 120;
-                                                obj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
+                                                fightingObj = Instantiate(prefab);
+                                                fightingObj.transform.SetParent(parentTran);
+                                                fightingObj.transform.localPosition = Vector3.zero;
+                                                fightingObj.transform.localScale = Vector3.one * 120;
+                                                fightingObj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
                                             }
                                             break;
                                         case 6:
@@ -1106,11 +1106,11 @@ public class MapView : BaseView
                                             if (prefab == null)
                                             {
                                                 prefab = Resources.Load("View/HomeScene/fighting") as GameObject;
-                                                obj = Instantiate(prefab);
-                                                obj.transform.SetParent(parentTran);
-                                                obj.transform.localPosition = Vector3.zero;
-                                                obj.transform.localScale = Vector3.one * 120;
-                                                obj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
+                                                fightingObj = Instantiate(prefab);
+                                                fightingObj.transform.SetParent(parentTran);
+                                                fightingObj.transform.localPosition = Vector3.zero;
+                                                fightingObj.transform.localScale = Vector3.one * 120;
+                                                fightingObj.GetComponent<SkeletonAnimation>().AnimationName = "animation";
                                             }
                                             break;
                                         default:
@@ -1125,7 +1125,7 @@ public class MapView : BaseView
                                         chestRewardArray[tempChapter - 1] = 1;
                                         PlayerPrefsX.SetIntArray("ChestReward", chestRewardArray);
                                     }
-                                    switch (chapter)
+                                    switch (stageSlot)
                                     {
                                         case 0:
                                             mapObj.transform.Find("flag/flag1").gameObject.SetActive(true);
@@ -1155,7 +1155,7 @@ public class MapView : BaseView
                             }
                             else if (stageDataList[k + j * 7 + 1].stageNum > stageDataDictionary[currentStageId].stageNum)
                             {
-                                switch (chapter)
+                                switch (stageSlot)
                                 {
                                     case 0:
                                         mapObj.transform.Find("Button_1").GetComponent<Image>().color = coverColor;
