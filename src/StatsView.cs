@@ -192,16 +192,16 @@ public class StatsView : BaseView
         float speed = 3;
 
         //当前可累计的经验
-        int currentExpNeed = (int)FightSceneManager.Instance.EndlessTotalExp;
+        int gainedExp = (int)FightSceneManager.Instance.EndlessTotalExp;
 
         if(!StrategyGameData.Instance.profile.IsExpFull(StrategyGameData.Instance.profile.Exp))
         {
-            StrategyGameData.Instance.profile.Exp += currentExpNeed;
+            StrategyGameData.Instance.profile.Exp += gainedExp;
         }
 
-        int playerNewLevel = StrategyGameData.Instance.profile.Exp;
+        int playerExp = StrategyGameData.Instance.profile.Exp;
 
-        StrategyGameData.Instance.characterDataConfig.characterDataDictionary["1000"].Level = StrategyGameData.Instance.profile.ExpToLevel(playerNewLevel);
+        StrategyGameData.Instance.characterDataConfig.characterDataDictionary["1000"].Level = StrategyGameData.Instance.profile.ExpToLevel(playerExp);
 
         int currentLevel = StrategyGameData.Instance.characterDataConfig.characterDataDictionary["1000"].Level + 1;
 
@@ -209,7 +209,7 @@ public class StatsView : BaseView
         {
             currentLevel = StrategyGameData.Instance.characterDataConfig.playerUpgradeList.Count;
         }
-            if(StrategyGameData.Instance.profile.IsExpFull(playerNewLevel))
+            if(StrategyGameData.Instance.profile.IsExpFull(playerExp))
             {
                 start = 0;
                 end = 0;
@@ -228,10 +228,10 @@ public class StatsView : BaseView
             {
                 if (currentLevel > 1)
                 {
-                    start = (float)GetMod(playerNewLevel - currentExpNeed) / upgradeList[StrategyGameData.Instance.profile.ExpToLevel(playerNewLevel - currentExpNeed)].ExpNeed;
-                    end = (float)GetMod(playerNewLevel) / upgradeList[StrategyGameData.Instance.profile.ExpToLevel(playerNewLevel)].ExpNeed;
-                    layer = StrategyGameData.Instance.profile.ExpToLevel(playerNewLevel) - StrategyGameData.Instance.profile.ExpToLevel(playerNewLevel - currentExpNeed);
-                    expText.text = GetMod(playerNewLevel) + "/" + upgradeList[StrategyGameData.Instance.profile.ExpToLevel(playerNewLevel)].ExpNeed;
+                    start = (float)GetMod(playerExp - gainedExp) / upgradeList[StrategyGameData.Instance.profile.ExpToLevel(playerExp - gainedExp)].ExpNeed;
+                    end = (float)GetMod(playerExp) / upgradeList[StrategyGameData.Instance.profile.ExpToLevel(playerExp)].ExpNeed;
+                    layer = StrategyGameData.Instance.profile.ExpToLevel(playerExp) - StrategyGameData.Instance.profile.ExpToLevel(playerExp - gainedExp);
+                    expText.text = GetMod(playerExp) + "/" + upgradeList[StrategyGameData.Instance.profile.ExpToLevel(playerExp)].ExpNeed;
 
                     baseAttack.text = (playerUpgradeDictionary[currentLevel + string.Empty].AttackValue + weaponData[weaponId].Attack) + string.Empty;
                     baseDefence.text = (playerUpgradeDictionary[currentLevel + string.Empty].DefenceValue + equipData[equipId].defence) + string.Empty;
@@ -240,19 +240,19 @@ public class StatsView : BaseView
                 else
                 {
                     int expNeed = StrategyGameData.Instance.characterDataConfig.playerUpgradeDictionary["2"].ExpNeed;
-                    start = ((playerNewLevel - currentExpNeed) * 1.0f) / expNeed;
-                    end = (playerNewLevel * 1.0f) / expNeed;
+                    start = ((playerExp - gainedExp) * 1.0f) / expNeed;
+                    end = (playerExp * 1.0f) / expNeed;
                     layer = 0;
 
                     baseAttack.text = (characterDataDictionary["1000"].attack + weaponData[weaponId].Attack) + string.Empty;
                     baseDefence.text = (characterDataDictionary["1000"].defence + equipData[equipId].defence) + string.Empty;
                     baseHp.text = (characterDataDictionary["1000"].hp + equipData[equipId].hp) + string.Empty;
 
-                    expText.text = playerNewLevel + "/" + expNeed;
+                    expText.text = playerExp + "/" + expNeed;
 
-                    if(playerNewLevel == playerUpgradeDictionary[(currentLevel + 1) + string.Empty].ExpNeed)
+                    if(playerExp == playerUpgradeDictionary[(currentLevel + 1) + string.Empty].ExpNeed)
                     {
-                        playerNewLevel = 0;
+                        playerExp = 0;
                     }
                 }
 
@@ -261,9 +261,9 @@ public class StatsView : BaseView
                 levelText.text = "LV: " + currentLevel ;
             }
 
-            if (currentExpNeed != 0)
+            if (gainedExp != 0)
             {
-                addExp.text = "+" + currentExpNeed;
+                addExp.text = "+" + gainedExp;
             }
 
             expProgressBar.InitAndPlay(layer, start, end, speed, () =>
