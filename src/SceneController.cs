@@ -104,7 +104,7 @@ public class SceneController : MonoBehaviour
                     curTime = Time.time;
                     if (curTime - lastTime >= duration)
                     {
-                        GenerateSkillRreview1();
+                        RegenerateSkillPreview();
                         lastTime = curTime;
                     }
                 }
@@ -112,7 +112,7 @@ public class SceneController : MonoBehaviour
                 {
                     GenerateGroundSkillEffect();
                     duration = moveObject.GetComponent<ParticleSystem>().main.duration;
-                    StartCoroutine(GenerateSkillRreview(duration));
+                    StartCoroutine(AllowPreviewReplayAfter(duration));
                 }
             }
             if (skillInfo == null)
@@ -157,35 +157,35 @@ public class SceneController : MonoBehaviour
             else if (moveObject != null)
             {
                 Vector2 offset = skillInfo.GetSkillOffset();
-                Vector3 tmpPos1 = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Screen.height / 3.5f, 10));
-                Vector3 tmpPos2 = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height / 3f, 10));
-                Vector3 tmpPos3 = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height * 0.8f, 10));
-                tmpPos1 = new Vector3(tmpPos1.x + offset.x, tmpPos1.y + offset.y, tmpPos1.z);
-                tmpPos2 = new Vector3(tmpPos2.x + offset.x, tmpPos2.y + offset.y, tmpPos1.z);
-                tmpPos3 = new Vector3(tmpPos3.x + offset.x, tmpPos3.y + offset.y, tmpPos1.z);
+                Vector3 slidePosition = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Screen.height / 3.5f, 10));
+                Vector3 groundPosition = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height / 3f, 10));
+                Vector3 skyPosition = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height * 0.8f, 10));
+                slidePosition = new Vector3(slidePosition.x + offset.x, slidePosition.y + offset.y, slidePosition.z);
+                groundPosition = new Vector3(groundPosition.x + offset.x, groundPosition.y + offset.y, slidePosition.z);
+                skyPosition = new Vector3(skyPosition.x + offset.x, skyPosition.y + offset.y, slidePosition.z);
                 switch (skillInfo.GetSkillAttackType())
                 {
                     case AttackType.GroundSlideable:
-                        targetPosition = tmpPos1;
-                        moveObject.transform.position = tmpPos1;
+                        targetPosition = slidePosition;
+                        moveObject.transform.position = slidePosition;
                         colliderObj.transform.position = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Screen.height / 3.5f, 10));
                         break;
                     case AttackType.GroundNoSlideable:
-                        targetPosition = tmpPos2;
-                        moveObject.transform.position = tmpPos2;
+                        targetPosition = groundPosition;
+                        moveObject.transform.position = groundPosition;
                         colliderObj.transform.position = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height / 3f, 10));
                         break;
                     case AttackType.GroundAndSkyNoSlideable:
                         if (Input.mousePosition.y > Screen.height * 0.6f)
                         {
-                            targetPosition = tmpPos3;
-                            moveObject.transform.position = tmpPos3;
+                            targetPosition = skyPosition;
+                            moveObject.transform.position = skyPosition;
                             colliderObj.transform.position = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height * 0.8f, 10));
                         }
                         else
                         {
-                            targetPosition = tmpPos2;
-                            moveObject.transform.position = tmpPos2;
+                            targetPosition = groundPosition;
+                            moveObject.transform.position = groundPosition;
                             colliderObj.transform.position = mainCamera.ScreenToWorldPoint(new Vector3(Screen.width / 4, Screen.height / 3, 10));
                         }
                         break;
@@ -216,7 +216,7 @@ public class SceneController : MonoBehaviour
         return true;
     }
 
-    private void GenerateSkillRreview1()
+    private void RegenerateSkillPreview()
     {
         Destroy(moveObject);
         if (Input.mousePosition.y > Screen.height * 0.6f)
@@ -235,9 +235,9 @@ public class SceneController : MonoBehaviour
         Vector2 colliderSize = skillInfo.GetSkillColliderSize();
         Vector2 colliderOffset = skillInfo.GetSkillColliderOffset();
         float skillAngle = skillInfo.GetSkillColliderAngle();
-        Vector3 tmpPos1 = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Screen.height / 3.5f, 10));
-        targetPosition = tmpPos1;
-        tmpPos1 = new Vector3(tmpPos1.x + offset.x, tmpPos1.y + offset.y, tmpPos1.z);
+        Vector3 previewPosition = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Screen.height / 3.5f, 10));
+        targetPosition = previewPosition;
+        previewPosition = new Vector3(previewPosition.x + offset.x, previewPosition.y + offset.y, previewPosition.z);
         skillInfo.GetSkillId();
         string colliderPath = "View/Common/skillcollider";
         if (colliderObj == null)
@@ -262,9 +262,9 @@ public class SceneController : MonoBehaviour
         Vector2 colliderSize = skillInfo.GetSkillColliderSize();
         Vector2 colliderOffset = skillInfo.GetSkillColliderOffset();
         float skillAngle = skillInfo.GetSkillColliderAngle();
-        Vector3 tmpPos1 = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Screen.height * 0.8f, 10));
-        targetPosition = tmpPos1;
-        tmpPos1 = new Vector3(tmpPos1.x + offset.x, tmpPos1.y + offset.y, tmpPos1.z);
+        Vector3 previewPosition = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Screen.height * 0.8f, 10));
+        targetPosition = previewPosition;
+        previewPosition = new Vector3(previewPosition.x + offset.x, previewPosition.y + offset.y, previewPosition.z);
         skillInfo.GetSkillId();
         string colliderPath = "View/Common/skillcollider";
         if (colliderObj == null)
@@ -283,7 +283,7 @@ public class SceneController : MonoBehaviour
         moveObject = colliderObj;
     }
 
-    IEnumerator GenerateSkillRreview(float duration)
+    IEnumerator AllowPreviewReplayAfter(float duration)
     {
         yield return Yielders.GetWaitForSeconds(duration);
         allowPlay = true;
