@@ -53,7 +53,7 @@ public class SMFadeTransition : SMTransition
 		if(this.state == SMTransitionState.Out)
 		{
             image.DOFade(1, duration);
-            StartCoroutine(load());
+            StartCoroutine(ShowOneDot());
 		}
 		else if(this.state == SMTransitionState.In)
 		{
@@ -61,26 +61,26 @@ public class SMFadeTransition : SMTransition
         }
 	}
     /// <summary>
-    /// load, load1 and load2 each wait 0.2 s, set one dot step and start the next, so the text
-    /// repeats every 0.6 s and the loop has no end condition of its own.
+    /// ShowOneDot, ShowTwoDots and ShowThreeDots each wait 0.2 s, set one dot step and start the
+    /// next, so the text repeats every 0.6 s and the loop has no end condition of its own.
     /// </summary>
-    IEnumerator load()
+    IEnumerator ShowOneDot()
     {
         yield return new WaitForSeconds(.2f);
         loadText.text = "Loading .";
-        StartCoroutine(load1());
+        StartCoroutine(ShowTwoDots());
     }
-    IEnumerator load1()
+    IEnumerator ShowTwoDots()
     {
         yield return new WaitForSeconds(.2f);
         loadText.text = "Loading . .";
-        StartCoroutine(load2());
+        StartCoroutine(ShowThreeDots());
     }
-    IEnumerator load2()
+    IEnumerator ShowThreeDots()
     {
         yield return new WaitForSeconds(.2f);
         loadText.text = "Loading . . .";
-        StartCoroutine(load());
+        StartCoroutine(ShowOneDot());
     }
     IEnumerator CloseDescribe()
     {
