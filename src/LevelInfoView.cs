@@ -157,12 +157,12 @@ public class LevelInfoView:BaseView
     private void Refresh()
     {
         txt_coinNum.text = StrategyGameData.Instance.stageDataConfig.stageDataDictionary[ID].goldAward.ToString();
-        List<string> characterDatas = StrategyGameData.Instance.stageDataConfig.stageDataDictionary[ID].stagePreviewList;
-        for (int i = 0; i < characterDatas.Count; i++)
+        List<string> enemyIds = StrategyGameData.Instance.stageDataConfig.stageDataDictionary[ID].stagePreviewList;
+        for (int i = 0; i < enemyIds.Count; i++)
         {
             Image enemySprite = enemyTrans[i].gameObject.AddComponent<Image>();
             int index = StrategyGameData.Instance.characterDataConfig.characterDataList.
-                IndexOf(StrategyGameData.Instance.characterDataConfig.characterDataDictionary[characterDatas[i]]);
+                IndexOf(StrategyGameData.Instance.characterDataConfig.characterDataDictionary[enemyIds[i]]);
             enemySprite.sprite = WarriorGameData.Instance.UISpriteArray.playerIconSprites[index];
             enemySprite.SetNativeSize();
         }

@@ -680,8 +680,8 @@ public class MagicLabView : BaseView
         for (int i = 0; i < attackDataList.Count - 1; i++)
         {
             //一口气实例化了模板的所有副本
-            GameObject g1 = Instantiate(basicButton, skillsRootTransform);
-            buttonsGameObj.Add(g1);
+            GameObject buttonCopy = Instantiate(basicButton, skillsRootTransform);
+            buttonsGameObj.Add(buttonCopy);
         }
 
         int iterator = 0;

@@ -74,42 +74,42 @@ public class OnlineConfig
         yield return www;
         if (string.IsNullOrEmpty(www.error) && !string.IsNullOrEmpty(www.text))
         {
-            ConfigData json = JsonUtility.FromJson<ConfigData>(www.text);
-            if (json != null)
+            ConfigData config = JsonUtility.FromJson<ConfigData>(www.text);
+            if (config != null)
             {
-                if (StartAds != json.a)
+                if (StartAds != config.a)
                 {
-                    StartAds = json.a;
+                    StartAds = config.a;
                     PlayerPrefs.SetInt(keyPrefix + "a", StartAds);
                 }
-                if (MiddleAds != json.b)
+                if (MiddleAds != config.b)
                 {
-                    MiddleAds = json.b;
+                    MiddleAds = config.b;
                     PlayerPrefs.SetInt(keyPrefix + "b", MiddleAds);
                 }
-                if (EndAds != json.c)
+                if (EndAds != config.c)
                 {
-                    EndAds = json.c;
+                    EndAds = config.c;
                     PlayerPrefs.SetInt(keyPrefix + "c", EndAds);
                 }
-                if (MixAdsProp != json.d)
+                if (MixAdsProp != config.d)
                 {
-                    MixAdsProp = json.d;
+                    MixAdsProp = config.d;
                     PlayerPrefs.SetInt(keyPrefix + "d", MixAdsProp);
                 }
-                if (MiddleAdsProp != json.e)
+                if (MiddleAdsProp != config.e)
                 {
-                    MiddleAdsProp = json.e;
+                    MiddleAdsProp = config.e;
                     PlayerPrefs.SetInt(keyPrefix + "e", MiddleAdsProp);
                 }
-                if (ShowBanner != json.f)
+                if (ShowBanner != config.f)
                 {
-                    ShowBanner = json.f;
+                    ShowBanner = config.f;
                     PlayerPrefs.SetInt(keyPrefix + "f", ShowBanner);
                 }
-                if (RewardVideoChanel != json.h)
+                if (RewardVideoChanel != config.h)
                 {
-                    RewardVideoChanel = json.h;
+                    RewardVideoChanel = config.h;
                     PlayerPrefs.SetInt(keyPrefix + "h", RewardVideoChanel);
                 }
             }

@@ -14,7 +14,7 @@ public class WaistRotator : MonoBehaviour {
 	[Header("弓度系数: 非抛物线投掷物给0,抛物线给0-1的值")]
 	public float BlendFactor;
 	[HideInInspector] public float[] lerpRotation;
-	Vector3 vector;
+	Vector3 aimDirection;
 	float angle;
 	float deltaTheta;
 	float theta;
@@ -34,9 +34,9 @@ public class WaistRotator : MonoBehaviour {
 	public float FaceTarget(Vector3 targetPosition){
 		for (int i = 0; i < RotateUnitList.Count; i++)
 		{
-			vector = (targetPosition - character.Extension.AimPoint).Abs(Axis.X).ResetZ();
-			angle = Vector3.Angle(new Vector3(vector.x, 0, vector.z), vector);
-			if (vector.y < 0)
+			aimDirection = (targetPosition - character.Extension.AimPoint).Abs(Axis.X).ResetZ();
+			angle = Vector3.Angle(new Vector3(aimDirection.x, 0, aimDirection.z), aimDirection);
+			if (aimDirection.y < 0)
 				angle = -angle;
 			deltaTheta = (90 - angle)* BlendFactor;
 			theta = angle+deltaTheta;
