@@ -63,8 +63,7 @@ public class UpgradeCoreView : BaseView
         int level = StrategyGameData.Instance.characterDataConfig.characterDataDictionary["998"].Level;
         if (level == 0)
         {
-            Dictionary<string, CharacterData> asd = StrategyGameData.Instance.characterDataConfig.characterDataDictionary;
-            txt_liveBefore.text = asd["998"].hp.ToString();
+            txt_liveBefore.text = StrategyGameData.Instance.characterDataConfig.characterDataDictionary["998"].hp.ToString();
         }
         else
         {
@@ -110,15 +109,15 @@ public class UpgradeCoreView : BaseView
             btn_videoUpgrade.transform.parent.gameObject.SetActive(true);
         }
         //设置间距
-        bool b1 = btn_diamond.transform.parent.gameObject.activeSelf;
-        bool b2 = btn_coinUpgrade.transform.parent.gameObject.activeSelf;
-        bool b3 = btn_videoUpgrade.transform.parent.gameObject.activeSelf;
+        bool diamondShown = btn_diamond.transform.parent.gameObject.activeSelf;
+        bool coinShown = btn_coinUpgrade.transform.parent.gameObject.activeSelf;
+        bool videoShown = btn_videoUpgrade.transform.parent.gameObject.activeSelf;
         hlg.spacing = 0;
-        if ((b1 == b2 && b3 == false) || (b3 == b2 && b1 == false) || (b3 == b1 && b2 == false))
+        if ((diamondShown == coinShown && videoShown == false) || (videoShown == coinShown && diamondShown == false) || (videoShown == diamondShown && coinShown == false))
         {
             hlg.spacing = 100;
         }
-        if (b1 == b2 == b3)
+        if (diamondShown == coinShown == videoShown)
         {
             hlg.spacing = 0;
         }
@@ -268,8 +267,7 @@ public class UpgradeCoreView : BaseView
         int level = StrategyGameData.Instance.characterDataConfig.characterDataDictionary["998"].Level;
         level += 3;
         string nextid = "998" + level.ToString("D3");
-        CharacterGrowData nextobject = StrategyGameData.Instance.characterGrowDataConfig.characterGrowDataDictionary[nextid];
-        return nextobject;
+        return StrategyGameData.Instance.characterGrowDataConfig.characterGrowDataDictionary[nextid];
     }
 
     
@@ -283,8 +281,7 @@ public class UpgradeCoreView : BaseView
             nextid = "998" + (level - 1).ToString("D3");
             return StrategyGameData.Instance.characterGrowDataConfig.characterGrowDataDictionary[nextid];
         }
-        CharacterGrowData nextobject = StrategyGameData.Instance.characterGrowDataConfig.characterGrowDataDictionary[nextid];
-        return nextobject;
+        return StrategyGameData.Instance.characterGrowDataConfig.characterGrowDataDictionary[nextid];
     }
 
 
