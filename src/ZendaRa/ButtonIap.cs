@@ -10,11 +10,11 @@ namespace ZendaRa
     {
         public Text priceText;
 
-        public void Init(IapProduct po)
+        public void Init(IapProduct product)
         {
             // The price is set before the Button check, so it appears even when no Button is
             // found.
-            priceText.text = po.priceTag;
+            priceText.text = product.priceTag;
 
             Button button = GetComponent<Button>();
 
@@ -28,7 +28,7 @@ namespace ZendaRa
             button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() =>
             {
-                PluginManager.Instance.BuyProduct(po.id);
+                PluginManager.Instance.BuyProduct(product.id);
             });
 
         }
