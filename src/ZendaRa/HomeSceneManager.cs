@@ -17,13 +17,13 @@ namespace ZendaRa
             ResourceManager.Instance.ClearPool();
         }
 
-        void LoadEventSuccess(LoadEvenetType obj)
+        void LoadEventSuccess(LoadEvenetType eventType)
         {
-            if (obj == LoadEvenetType.DO_NOTHING)
+            if (eventType == LoadEvenetType.DO_NOTHING)
             {
                 Init();
             }
-            else if (obj == LoadEvenetType.NETWORK_TIMEOUT)
+            else if (eventType == LoadEvenetType.NETWORK_TIMEOUT)
             {
             }
         }
@@ -62,16 +62,16 @@ namespace ZendaRa
 
         private void AddCharacterSelectObject()
         {
-            var obj = (Resources.Load("" + "Prefab/HomeScene/PlayerScroll")) as GameObject;
-            GameObject scroll = UnityEngine.Object.Instantiate(obj);
+            var prefab = (Resources.Load("Prefab/HomeScene/PlayerScroll")) as GameObject;
+            GameObject scroll = UnityEngine.Object.Instantiate(prefab);
             scroll.transform.localPosition = new Vector3(0, -1f, 0);
             scroll.transform.localScale = Vector3.one;
         }
 
         private void GenerateBackGround()
         {
-            var obj = (Resources.Load("" + "Prefab/HomeScene/bg")) as GameObject;
-            GameObject backGround = UnityEngine.Object.Instantiate(obj);
+            var prefab = (Resources.Load("Prefab/HomeScene/bg")) as GameObject;
+            GameObject backGround = UnityEngine.Object.Instantiate(prefab);
             backGround.transform.localPosition = new Vector3(0, 0, 0);
             backGround.transform.localScale = Vector3.one;
             backGround.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceCamera;

@@ -26,12 +26,11 @@ namespace ZendaRa{
                 Instance = null;
             }
 
-      		var res = Resources.Load<GameObject>(path);
-            var tryInstance = Instantiate(res);
+      		var prefab = Resources.Load<GameObject>(path);
+            var frameworkObject = Instantiate(prefab);
 
-            DontDestroyOnLoad(tryInstance);
-            var instance = tryInstance.GetComponent<ZendaRaFramework>();
-            return instance;
+            DontDestroyOnLoad(frameworkObject);
+            return frameworkObject.GetComponent<ZendaRaFramework>();
         }
 
         private bool allowRateusPopup;
@@ -61,15 +60,15 @@ namespace ZendaRa{
 		{
 
             StartCoroutine (DoInitFramework ());
-            Utility.DeviceAspect = (float)Screen.width / (float)Screen.height;
+            Utility.DeviceAspect = (float)Screen.width / Screen.height;
 			loadEvent += LoadEventSuccess;
 		}
 
-		void LoadEventSuccess (LoadEvenetType obj)
+		void LoadEventSuccess (LoadEvenetType eventType)
 		{
-			if (obj == LoadEvenetType.SUCCESS) {
+			if (eventType == LoadEvenetType.SUCCESS) {
 				ZendaRaFramework.Instance.InitGlobalValue ();
-			} else if (obj == ZendaRa.LoadEvenetType.NETWORK_TIMEOUT) {
+			} else if (eventType == ZendaRa.LoadEvenetType.NETWORK_TIMEOUT) {
 			
 			}
 		}
@@ -149,12 +148,11 @@ namespace ZendaRa{
 
         IEnumerator DoInitFramework ()
 		{
-            var files = gameDataToLoad;
-			foreach (var path in files ) {
+			foreach (var path in gameDataToLoad ) {
                 var resourceRequest = Resources.LoadAsync(path);
                 yield return resourceRequest;
-                XJScriptableObject wso = resourceRequest.asset as XJScriptableObject;
-                wso.Init();
+                XJScriptableObject gameData = resourceRequest.asset as XJScriptableObject;
+                gameData.Init();
             }
             Resources.UnloadUnusedAssets();
             var timeManager = gameObject.AddComponent<TimeManager>();
