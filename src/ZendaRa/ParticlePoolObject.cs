@@ -31,13 +31,13 @@ namespace ZendaRa
             }
         }
 
-        public void Play(Vector3 position, Quaternion rotaion, Transform parent = null)
+        public void Play(Vector3 position, Quaternion rotation, Transform parent = null)
         {
             this.gameObject.SetActive(true);
             this.transform.SetParent(parent, true);
             this.transform.localScale = Vector3.one;
             this.transform.position = position;
-            this.transform.rotation = rotaion;
+            this.transform.rotation = rotation;
             particle.Play();
             if (!notDestroy)
             {
@@ -45,13 +45,13 @@ namespace ZendaRa
             }
         }
 
-        public void Play(Vector3 position, Quaternion rotaion, Transform parent = null,float duration=-1)
+        public void Play(Vector3 position, Quaternion rotation, Transform parent = null,float duration=-1)
         {
             this.gameObject.SetActive(true);
             this.transform.SetParent(parent, true);
             this.transform.localScale = Vector3.one;
             this.transform.position = position;
-            this.transform.rotation = rotaion;
+            this.transform.rotation = rotation;
             particle.Play();
             this.duration = duration >= 0 ? duration : particle.main.duration;
             StartCoroutine(End());

@@ -66,9 +66,9 @@ namespace ZendaRa
             {
                 adsDisable = true;
             }
-            GooglePlayGames.BasicApi.PlayGamesClientConfiguration config1 = new GooglePlayGames.BasicApi.PlayGamesClientConfiguration.Builder()
+            GooglePlayGames.BasicApi.PlayGamesClientConfiguration playGamesConfig = new GooglePlayGames.BasicApi.PlayGamesClientConfiguration.Builder()
                 .EnableSavedGames().Build();
-            GooglePlayGames.PlayGamesPlatform.InitializeInstance(config1);
+            GooglePlayGames.PlayGamesPlatform.InitializeInstance(playGamesConfig);
             // 调试使用
             GooglePlayGames.PlayGamesPlatform.DebugLogEnabled = true;
             // Activate the Google Play Games platform
@@ -269,9 +269,9 @@ namespace ZendaRa
             {
                 case RewardVideoChanel.UNITY:
                     ShowOptions options = new ShowOptions();
-                    options.resultCallback = (obj) =>
+                    options.resultCallback = (result) =>
                     {
-                        if (obj == ShowResult.Finished)
+                        if (result == ShowResult.Finished)
                         {
                            
                             if(rewardVideoCallback != null)
@@ -340,13 +340,13 @@ namespace ZendaRa
         /// <summary>
         /// firebase事件统计
         /// </summary>
-        public void LogEvent(string category,string action,string lebel,long value) {
-            Parameter[] paremeter = {
+        public void LogEvent(string category,string action,string label,long value) {
+            Parameter[] parameters = {
                   new Parameter("action", action),
-                  new Parameter("lebel", lebel),
+                  new Parameter("lebel", label),
                   new Parameter("value", value)
                     };
-            FirebaseAnalytics.LogEvent(category, paremeter);
+            FirebaseAnalytics.LogEvent(category, parameters);
         }
         /// <summary>
         /// 统计游戏数据
