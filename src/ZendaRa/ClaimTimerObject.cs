@@ -41,14 +41,12 @@ namespace ZendaRa
                 {
                     // Backdating by exactly period makes the first Refresh see interval equal to
                     // period, so the reward is ready at once.
-                    int c = currentTimeStamp - period;
-                    PlayerPrefs.SetInt(keyTimeStamp, c);
+                    PlayerPrefs.SetInt(keyTimeStamp, currentTimeStamp - period);
                 }
                 else
                 {
                     // Stamping the current time makes the first claim wait a full period.
-                    int c = currentTimeStamp;
-                    PlayerPrefs.SetInt(keyTimeStamp, c);
+                    PlayerPrefs.SetInt(keyTimeStamp, currentTimeStamp);
                 }
             }
 
@@ -78,7 +76,7 @@ namespace ZendaRa
             }
             else
             {
-                isReady = false; ;
+                isReady = false;
             }
 
             if (PlayerPrefs.HasKey(keyContinuePeriods))

@@ -63,8 +63,7 @@ namespace ZendaRa
             combatSkillBtn = GetComponent<Button>();
             AttackList = FightSceneManager.Instance.MainPlayer.GetComponent<Attacks_Player>().AttackList;
             fightCandidateList = StrategyGameData.Instance.fightCandidateConfig.FightMagiCandidateList;
-            Dictionary<string, AttackData> tempDic = StrategyGameData.Instance.attackDataConfig.attackDataDictionary;
-            totalSkillCoolTime = tempDic[fightCandidateList[index]].CDMax;
+            totalSkillCoolTime = StrategyGameData.Instance.attackDataConfig.attackDataDictionary[fightCandidateList[index]].CDMax;
             SkillCoolTimeText.text = string.Empty;
             playerIcon.sprite = WarriorGameData.Instance.UISpriteArray.skillIconsDictionary[fightCandidateList[index]];
             isSkillCooling = true;

@@ -91,8 +91,8 @@ namespace ZendaRa {
             spacingInWorldSpace = Mathf.Abs(itemTransformList[0].position.x - itemTransformList[1].position.x);
 
             // 定位左边最小偏移
-            minShift = itemTransformList[0].position.x - (spacingInWorldSpace * (Mathf.CeilToInt((float)(itemShow / 2)) + 1));
-            maxShift = itemTransformList[0].position.x + (spacingInWorldSpace * (Mathf.CeilToInt((float)(itemShow / 2)) + 1));
+            minShift = itemTransformList[0].position.x - (spacingInWorldSpace * (Mathf.CeilToInt(itemShow / 2) + 1));
+            maxShift = itemTransformList[0].position.x + (spacingInWorldSpace * (Mathf.CeilToInt(itemShow / 2) + 1));
         }
 
         void Update() {
@@ -141,18 +141,18 @@ namespace ZendaRa {
         /// </summary>
         /// <param name="completeCallback">Complete callback.</param>
         /// <param name="moveDirection">Move direction.</param>
-        /// <param name="distination">Destination index, -1 for random.</param>
-        public void DoScroll(Action<int> completeCallback, Direction moveDirection = Direction.Left, int distination = -1) {
+        /// <param name="destination">Destination index, -1 for random.</param>
+        public void DoScroll(Action<int> completeCallback, Direction moveDirection = Direction.Left, int destination = -1) {
             int moveCount;
             this.moveDirection = moveDirection;
             stopRunning = false;
 
             float distance;
-            if (distination == -1) {
+            if (destination == -1) {
                 moveCount = UnityEngine.Random.Range((scrollRange - 1) * itemCount, scrollRange * itemCount) - selectItemIndex;
                 distance = moveCount * spacingInWorldSpace;
             } else {
-                moveCount = scrollRange * itemCount + (moveDirection == Direction.Left ? distination - selectItemIndex : selectItemIndex - distination);
+                moveCount = scrollRange * itemCount + (moveDirection == Direction.Left ? destination - selectItemIndex : selectItemIndex - destination);
                 distance = moveCount * spacingInWorldSpace;
             }
             int dir = (moveDirection == Direction.Left) ? -1 : 1;
@@ -185,7 +185,7 @@ namespace ZendaRa {
                 itemTransformList[j].transform.localPosition = new Vector3(j * itemSpacing, 0, 0);
             }
 
-            int addCount = Mathf.CeilToInt((float)(itemShow / 2));
+            int addCount = Mathf.CeilToInt(itemShow / 2);
 
             // 如果超出索引范围，从队首往前拼接元素
             if (index < addCount) {

@@ -23,7 +23,7 @@ namespace ZendaRa
         }
         public static Transform AddChildFromPrefab(this Transform trans, Transform prefab, string name = null)
         {
-            Transform child = UnityEngine.Object.Instantiate(prefab) as Transform;
+            Transform child = UnityEngine.Object.Instantiate(prefab);
             // With worldPositionStays false, the prefab keeps its local position, rotation and
             // scale under the new parent.
             child.SetParent(trans, false);
