@@ -276,17 +276,17 @@ namespace ZendaRa.StrategyGameKit
                 return;
             }
             int instanceId = 0;
-            int count2 = 0;
+            int targetCount = 0;
             // 没有角色的攻击框算作玩家一方,和Init中的layerMask一致
             TeamType teamType = character != null ? character.Extension.TeamType : TeamType.Player;
             for (int i = 0; i < count; ++i)
             {
-                CharacterHurtBox targetSkeleton = raycastHit2DArray[i].collider.transform.GetComponentInParent<CharacterHurtBox>();
-                if (targetSkeleton == null)
+                CharacterHurtBox hurtBox = raycastHit2DArray[i].collider.transform.GetComponentInParent<CharacterHurtBox>();
+                if (hurtBox == null)
                 {
                     continue;
                 }
-                instanceId = targetSkeleton.Character.Extension.InstanceId;
+                instanceId = hurtBox.Character.Extension.InstanceId;
                 if (targetHashSet.Contains(instanceId))
                 {
                     continue;
@@ -294,30 +294,30 @@ namespace ZendaRa.StrategyGameKit
                 else {
                     targetHashSet.Add(instanceId);
                 }
-                if ((damageBoxData.attackTeamType & AttackTeamType.ToSelf) != 0 && targetSkeleton.Character == character)
+                if ((damageBoxData.attackTeamType & AttackTeamType.ToSelf) != 0 && hurtBox.Character == character)
                 {
-                    targetCharacterHurBoxArray[count2] = targetSkeleton;
-                    hurtPosition[count2] = raycastHit2DArray[i].collider.gameObject.tag;
-                    count2++;
+                    targetCharacterHurBoxArray[targetCount] = hurtBox;
+                    hurtPosition[targetCount] = raycastHit2DArray[i].collider.gameObject.tag;
+                    targetCount++;
                     continue;
                 }
-                if (((damageBoxData.attackTeamType & AttackTeamType.ToAllOpponent) == 0 && targetSkeleton.Character.Extension.TeamType != teamType) || ((damageBoxData.attackTeamType & AttackTeamType.ToAllTeammate) == 0 && targetSkeleton.Character.Extension.TeamType == teamType))
-                {
-                    continue;
-                }
-                if ((damageBoxData.attackTargetType & AttackTargetType.ToGround) == 0 && targetSkeleton.Character.CharacterData.selfType == CharacterType.Ground || (damageBoxData.attackTargetType & AttackTargetType.ToSky) == 0 && targetSkeleton.Character.CharacterData.selfType == CharacterType.Sky || (damageBoxData.attackTargetType & AttackTargetType.ToBuilding) == 0 && targetSkeleton.Character.CharacterData.selfType == CharacterType.Building)
+                if (((damageBoxData.attackTeamType & AttackTeamType.ToAllOpponent) == 0 && hurtBox.Character.Extension.TeamType != teamType) || ((damageBoxData.attackTeamType & AttackTeamType.ToAllTeammate) == 0 && hurtBox.Character.Extension.TeamType == teamType))
                 {
                     continue;
                 }
-                if (character != null && character.Extension.IsLeaderPlayer && targetSkeleton.Character.Extension.IsBase && targetSkeleton.Character.TeamType == TeamType.Player)
+                if ((damageBoxData.attackTargetType & AttackTargetType.ToGround) == 0 && hurtBox.Character.CharacterData.selfType == CharacterType.Ground || (damageBoxData.attackTargetType & AttackTargetType.ToSky) == 0 && hurtBox.Character.CharacterData.selfType == CharacterType.Sky || (damageBoxData.attackTargetType & AttackTargetType.ToBuilding) == 0 && hurtBox.Character.CharacterData.selfType == CharacterType.Building)
                 {
                     continue;
                 }
-                targetCharacterHurBoxArray[count2] = targetSkeleton;
-                hurtPosition[count2] = raycastHit2DArray[i].collider.gameObject.tag;
-                count2++;
+                if (character != null && character.Extension.IsLeaderPlayer && hurtBox.Character.Extension.IsBase && hurtBox.Character.TeamType == TeamType.Player)
+                {
+                    continue;
+                }
+                targetCharacterHurBoxArray[targetCount] = hurtBox;
+                hurtPosition[targetCount] = raycastHit2DArray[i].collider.gameObject.tag;
+                targetCount++;
             }
-            if (count2 <= 0)
+            if (targetCount <= 0)
             {
                 return;
             }
@@ -328,35 +328,35 @@ namespace ZendaRa.StrategyGameKit
                 // 最近的,相同攻击距离的选择层次深的
                 float minDistance = float.MaxValue;
                 float chPos = character != null ? character.transform.position.x : transform.position.x;
-                int childrenCount = 0;
+                int nearestCount = 0;
                 float epsilon = 0.03f;
 
                 // 筛选出最近的一组
-                for (int i = 0; i < count2; i++) {
+                for (int i = 0; i < targetCount; i++) {
                     float distance = Mathf.Abs(chPos - targetCharacterHurBoxArray[i].transform.position.x);
                     if (minDistance > distance) {
                         minDistance = distance;    
                     }
                 }
 
-                for (int i = 0; i < count2; i++)
+                for (int i = 0; i < targetCount; i++)
                 {
                     float distance = Mathf.Abs(chPos - targetCharacterHurBoxArray[i].transform.position.x);
                     if (Mathf.Abs(distance - minDistance) < epsilon)
                     {
-                        hurtPosition[childrenCount] = hurtPosition[i];
-                        targetCharacterHurBoxArray[childrenCount++] = targetCharacterHurBoxArray[i];
+                        hurtPosition[nearestCount] = hurtPosition[i];
+                        targetCharacterHurBoxArray[nearestCount++] = targetCharacterHurBoxArray[i];
                     }
                 }
 
-                int maxSoringOrder = int.MinValue;
+                int maxSortingOrder = int.MinValue;
                 int maxSorterIndex = -1;
-                for (int i = 0; i < childrenCount; ++i)
+                for (int i = 0; i < nearestCount; ++i)
                 {
                     int order = targetCharacterHurBoxArray[i].Character.SortingOrder;
-                    if (maxSoringOrder < order)
+                    if (maxSortingOrder < order)
                     {
-                        maxSoringOrder = order;
+                        maxSortingOrder = order;
                         maxSorterIndex = i;
                     }
                 }
@@ -410,16 +410,16 @@ namespace ZendaRa.StrategyGameKit
                         }
                         if (particleSystemRenderer != null)
                         {
-                            for (int count3 = 0; count3 < particleSystemRenderer.Length; ++count3)
+                            for (int rendererIndex = 0; rendererIndex < particleSystemRenderer.Length; ++rendererIndex)
                             {
-                                particleSystemRenderer[count3].sortingOrder = targetCharacterHurBoxArray[maxSorterIndex].Character.Extension.SkeletonMesRender[0].sortingOrder + 1 + (particleSystemRendererInitSortingOrder[count3] - minSortingOrder);
+                                particleSystemRenderer[rendererIndex].sortingOrder = targetCharacterHurBoxArray[maxSorterIndex].Character.Extension.SkeletonMesRender[0].sortingOrder + 1 + (particleSystemRendererInitSortingOrder[rendererIndex] - minSortingOrder);
                             }
                         }
                         if (spriteRenderer != null)
                         {
-                            for (int count3 = 0; count3 < spriteRenderer.Length; ++count3)
+                            for (int rendererIndex = 0; rendererIndex < spriteRenderer.Length; ++rendererIndex)
                             {
-                                spriteRenderer[count3].sortingOrder = targetCharacterHurBoxArray[maxSorterIndex].Character.Extension.SkeletonMesRender[0].sortingOrder + 1 + (spriteRendererInitSortingOrder[count3] - minSortingOrder);
+                                spriteRenderer[rendererIndex].sortingOrder = targetCharacterHurBoxArray[maxSorterIndex].Character.Extension.SkeletonMesRender[0].sortingOrder + 1 + (spriteRendererInitSortingOrder[rendererIndex] - minSortingOrder);
                             }
                         }
 
@@ -428,7 +428,7 @@ namespace ZendaRa.StrategyGameKit
                 }
             } else
             {
-                for(int i = 0; i < count2; ++i) { 
+                for(int i = 0; i < targetCount; ++i) { 
                     switch(hurtPosition[i])
                     {
                         case "Head":
@@ -470,34 +470,34 @@ namespace ZendaRa.StrategyGameKit
                         }
                     }
                 }
-                int maxSoringOrder = int.MinValue;
+                int maxSortingOrder = int.MinValue;
                 int maxSorterIndex = 0;
-                for (int i = 0; i < count2; ++i)
+                for (int i = 0; i < targetCount; ++i)
                 {
                     int order = targetCharacterHurBoxArray[i].Character.SortingOrder;
-                    if (maxSoringOrder < order)
+                    if (maxSortingOrder < order)
                     {
-                        maxSoringOrder = order;
+                        maxSortingOrder = order;
                         maxSorterIndex = i;
                     }
                 }
                 if (particleSystemRenderer != null)
                 {
-                    for (int count3 = 0; count3 < particleSystemRenderer.Length; ++count3)
+                    for (int rendererIndex = 0; rendererIndex < particleSystemRenderer.Length; ++rendererIndex)
                     {
-                        particleSystemRenderer[count3].sortingOrder = targetCharacterHurBoxArray[maxSorterIndex].Character.Extension.SkeletonMesRender[0].sortingOrder + 1;
+                        particleSystemRenderer[rendererIndex].sortingOrder = targetCharacterHurBoxArray[maxSorterIndex].Character.Extension.SkeletonMesRender[0].sortingOrder + 1;
                     }
                 }
                 if (spriteRenderer != null)
                 {
-                    for (int count3 = 0; count3 < spriteRenderer.Length; ++count3)
+                    for (int rendererIndex = 0; rendererIndex < spriteRenderer.Length; ++rendererIndex)
                     {
-                        spriteRenderer[count3].sortingOrder = targetCharacterHurBoxArray[maxSorterIndex].Character.Extension.SkeletonMesRender[0].sortingOrder + 1;
+                        spriteRenderer[rendererIndex].sortingOrder = targetCharacterHurBoxArray[maxSorterIndex].Character.Extension.SkeletonMesRender[0].sortingOrder + 1;
                     }
                 }
                 if (damageBoxData.isPauseOnce && character != null)
                 {
-                    character.AnimationBridge.AnimationStuck(count2);
+                    character.AnimationBridge.AnimationStuck(targetCount);
                 }
                 if (damageBoxData.shockScreenTime > 0 && damageBoxData.shockScreenAmplitude > 0)
                 {
