@@ -173,12 +173,12 @@ public class StrategyGameProfile : XJProtobufHelper
 		{
 			// For example, setting gold from 100 to 70 reports -30. Setting the same value reports
 			// 0, and the listeners still fire.
-			var aa = value - gold;
+			var change = value - gold;
 
 			gold = value;
 			if (goldRefreshEvent != null)
 			{
-				goldRefreshEvent.Invoke(aa);
+				goldRefreshEvent.Invoke(change);
 			}
 
 			// Every assignment rewrites the entire file, so changing several fields in a row
@@ -196,11 +196,11 @@ public class StrategyGameProfile : XJProtobufHelper
 		}
 		set
 		{
-			var aa = value - diamond;
+			var change = value - diamond;
 			diamond = value;
 			if (diamondRefreshEvent != null)
 			{
-				diamondRefreshEvent.Invoke(aa);
+				diamondRefreshEvent.Invoke(change);
 			}
 
 			WriteToProtobuf();
@@ -223,7 +223,7 @@ public class StrategyGameProfile : XJProtobufHelper
 	/// <summary>
 	/// 经验值换等级
 	/// </summary>
-	public int ExpToLevel(int Exp)
+	public int ExpToLevel(int exp)
 	{
 		// Returns the number of levels the experience fully pays for, by subtracting each level's
 		// ExpNeed in turn. With ExpNeed [10, 20, 30] and exp 35, the steps leave 25 and then 5,
@@ -232,11 +232,11 @@ public class StrategyGameProfile : XJProtobufHelper
 
 		for (int i = 0; i < upgradeList.Count; i++)
 		{
-			if (upgradeList[i].ExpNeed > Exp)
+			if (upgradeList[i].ExpNeed > exp)
 			{
 				return i;
 			}
-			Exp -= upgradeList[i].ExpNeed;
+			exp -= upgradeList[i].ExpNeed;
 		}
 		return upgradeList.Count;
 	}
@@ -244,18 +244,18 @@ public class StrategyGameProfile : XJProtobufHelper
 	/// <summary>
 	/// 等级换经验值
 	/// </summary>
-	public int LevelToExp(int Level)
+	public int LevelToExp(int level)
 	{
 		upgradeList = StrategyGameData.Instance.characterDataConfig.playerUpgradeList;
 
-		int t = 0;
-		// Sums the ExpNeed of the first Level entries. For example, level 2 with [10, 20, 30]
-		// gives 30. A Level above the list's Count throws ArgumentOutOfRangeException.
-		for (int i = 0; i < Level; i++)
+		int totalExp = 0;
+		// Sums the ExpNeed of the first level entries. For example, level 2 with [10, 20, 30]
+		// gives 30. A level above the list's Count throws ArgumentOutOfRangeException.
+		for (int i = 0; i < level; i++)
 		{
-			t += upgradeList[i].ExpNeed;
+			totalExp += upgradeList[i].ExpNeed;
 		}
-		return t;
+		return totalExp;
 	}
 
     /// <summary>
