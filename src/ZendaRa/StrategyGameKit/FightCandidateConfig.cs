@@ -22,8 +22,8 @@ namespace ZendaRa.StrategyGameKit
         /// These are the PlayerPrefs keys for the two lists. Changing a key makes lineups saved
         /// under the old key invisible, so Init seeds defaults again.
         /// </summary>
-        private string pKey = "FightCandidateConfigKey";
-        private string mKey = "FightMagiCandidatecConfigKey";
+        private string candidateKey = "FightCandidateConfigKey";
+        private string magicCandidateKey = "FightMagiCandidatecConfigKey";
 
         public List<string> FightCandidateList
         {
@@ -38,7 +38,7 @@ namespace ZendaRa.StrategyGameKit
                 // again.
                 fightCandidateList = value;
                 string[] datas = fightCandidateList.ToArray();
-                PlayerPrefsX.SetStringArray(pKey, datas);
+                PlayerPrefsX.SetStringArray(candidateKey, datas);
             }
         }
 
@@ -52,7 +52,7 @@ namespace ZendaRa.StrategyGameKit
             {
                 fightMagicCandidateList = value;
                 string[] datas = fightMagicCandidateList.ToArray();
-                PlayerPrefsX.SetStringArray(mKey, datas);
+                PlayerPrefsX.SetStringArray(magicCandidateKey, datas);
             }
         }
 
@@ -62,9 +62,9 @@ namespace ZendaRa.StrategyGameKit
         /// </summary>
         public void Init()
         {
-            if (PlayerPrefs.HasKey(pKey))
+            if (PlayerPrefs.HasKey(candidateKey))
             {
-                string[] datas = PlayerPrefsX.GetStringArray(pKey);
+                string[] datas = PlayerPrefsX.GetStringArray(candidateKey);
                 for (int i = 0; i < datas.Length; i++)
                 {
                     // Blank entries are dropped rather than kept as placeholders. For example, a
@@ -79,16 +79,16 @@ namespace ZendaRa.StrategyGameKit
             {              
                 // With no saved lineup, the array of four "100" entries is both saved and added to
                 // the list.
-                PlayerPrefsX.SetStringArray(pKey, new string[] {"100", "100", "100", "100"});
+                PlayerPrefsX.SetStringArray(candidateKey, new string[] {"100", "100", "100", "100"});
                 for (int j = 0; j < 4; j++)
                 {
                     fightCandidateList.Add("100");
                 }
             }
 
-            if (PlayerPrefs.HasKey(mKey))
+            if (PlayerPrefs.HasKey(magicCandidateKey))
             {
-                string[] magicsData = PlayerPrefsX.GetStringArray(mKey);
+                string[] magicsData = PlayerPrefsX.GetStringArray(magicCandidateKey);
                 for (int i = 0; i < magicsData.Length; i++)
                 {
                     if (magicsData[i] != string.Empty)
@@ -111,7 +111,7 @@ namespace ZendaRa.StrategyGameKit
                         if (StrategyGameData.Instance.attackDataConfig.attackDataList[i].id == characterAttackDatas[j] && StrategyGameData.Instance.attackDataConfig.attackDataList[i].isActive)
                         {
                             fightMagicCandidateList.Add(StrategyGameData.Instance.attackDataConfig.attackDataList[i].id);
-                            PlayerPrefsX.SetStringArray(mKey, fightMagicCandidateList.ToArray());
+                            PlayerPrefsX.SetStringArray(magicCandidateKey, fightMagicCandidateList.ToArray());
                         }
                     }
                 }
