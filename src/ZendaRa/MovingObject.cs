@@ -133,7 +133,7 @@ namespace ZendaRa{
                 int index;
                 // With randomShow on, the gap is re-rolled between 0.5 and 1.5 times distance; it
                 // only takes effect when a copy wraps.
-                float _distance = randomShow ? Random.Range(0.5f, 1.5f) * distance : distance;
+                float gap = randomShow ? Random.Range(0.5f, 1.5f) * distance : distance;
                 switch (moveDirection){
                     case Direction.Left:
                         if (transformList[i].localPosition.x < minShift){
@@ -142,7 +142,7 @@ namespace ZendaRa{
                             // the previous index in the cycle is always the current rightmost
                             // copy.
                             index = i == 0 ? transformList.Count - 1 : i - 1;
-                            transformList[i].localPosition = new Vector3(transformList[index].localPosition.x + _distance, 0, 0);
+                            transformList[i].localPosition = new Vector3(transformList[index].localPosition.x + gap, 0, 0);
                             transformList[i].gameObject.SetActive(true);
                         }
                         break;
@@ -151,21 +151,21 @@ namespace ZendaRa{
                             // This mirrors the left case: copy count-1 crosses maxShift first and
                             // goes distance to the left of copy 0.
                             index = i == transformList.Count - 1 ? 0 : i + 1;
-                            transformList[i].localPosition = new Vector3(transformList[index].localPosition.x - _distance, 0, 0);
+                            transformList[i].localPosition = new Vector3(transformList[index].localPosition.x - gap, 0, 0);
                             transformList[i].gameObject.SetActive(true);
                         }
                         break;
                     case Direction.Down:
                         if (transformList[i].localPosition.y < minShift){
                             index = i == 0 ? transformList.Count - 1 : i - 1;
-                            transformList[i].localPosition = new Vector3(0, transformList[index].localPosition.y + _distance, 0);
+                            transformList[i].localPosition = new Vector3(0, transformList[index].localPosition.y + gap, 0);
                             transformList[i].gameObject.SetActive(true);
                         }
                         break;
                     case Direction.Up:
                         if (transformList[i].localPosition.y > maxShift){
                             index = i == transformList.Count - 1 ? 0 : i + 1;
-                            transformList[i].localPosition = new Vector3(0, transformList[index].localPosition.y - _distance, 0);
+                            transformList[i].localPosition = new Vector3(0, transformList[index].localPosition.y - gap, 0);
                             transformList[i].gameObject.SetActive(true);
                         }
                         break;

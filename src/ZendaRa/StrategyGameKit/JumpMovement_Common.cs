@@ -157,7 +157,7 @@ namespace ZendaRa.StrategyGameKit
 		{
 			if (previousPosition == transform.position)
 			{
-				IsJumping = true; ;
+				IsJumping = true;
 			}
 
 			previousPosition = transform.position;

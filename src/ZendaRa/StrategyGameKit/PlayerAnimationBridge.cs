@@ -177,9 +177,9 @@ namespace ZendaRa.StrategyGameKit
         }
 
         //对名称做特殊特效的附加
-        void CustomizedDeal(AnimationState State)
+        void CustomizedDeal(AnimationState state)
         {
-            switch (State)
+            switch (state)
             {
                 case AnimationState.SKILL0:
                     buffData = new BuffData(BuffType.Buff_PassThrough);
