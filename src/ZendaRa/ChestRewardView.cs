@@ -11,10 +11,10 @@ namespace ZendaRa
         private XJText receivedText;
         private Button receivedBtn;
         private Button returnBtn;
-        private Text goldRewradText;
-        private Text diamongRewardText;
-        private int goldRewrad;
-        private int diamongReward;
+        private Text goldRewardText;
+        private Text diamondRewardText;
+        private int goldReward;
+        private int diamondReward;
          
         private List<ChapterData> chapterDataList;
         private int chapterCount;
@@ -59,8 +59,8 @@ namespace ZendaRa
             receivedText = transform.Find("bg/btn_makesure/Text").GetComponent<XJText>();
             receivedBtn = transform.Find("bg/btn_makesure").GetComponent<Button>();
             returnBtn = transform.Find("bg/return").GetComponent<Button>();
-            goldRewradText = transform.Find("bg/img_reward/img_coin/Text").GetComponent<Text>();
-            diamongRewardText = transform.Find("bg/img_reward/img_diamond/Text").GetComponent<Text>();
+            goldRewardText = transform.Find("bg/img_reward/img_coin/Text").GetComponent<Text>();
+            diamondRewardText = transform.Find("bg/img_reward/img_diamond/Text").GetComponent<Text>();
  
             chapterDataList = StrategyGameData.Instance.chapterConfig.ChapterDataList;
             chapterCount = chapterDataList.Count;
@@ -89,8 +89,8 @@ namespace ZendaRa
 
         private void OnReceivedBtnClick()
         {
-            StrategyGameData.Instance.profile.Gold += goldRewrad;
-            StrategyGameData.Instance.profile.Diamond += diamongReward;
+            StrategyGameData.Instance.profile.Gold += goldReward;
+            StrategyGameData.Instance.profile.Diamond += diamondReward;
 
             int[] chestReward = new int[chapterCount];
             chestReward = PlayerPrefsX.GetIntArray("ChestReward", 0, chapterCount);
@@ -112,10 +112,10 @@ namespace ZendaRa
             {
                 if (ChestRewardContext.Instance.chapter== chapterDataList[i].chapter)
                 {
-                    goldRewradText.text = chapterDataList[i].goldReward + string.Empty;
-                    diamongRewardText.text = chapterDataList[i].diamondReward + string.Empty;
-                    goldRewrad=chapterDataList[i].goldReward;
-                    diamongReward=chapterDataList[i].diamondReward;
+                    goldRewardText.text = chapterDataList[i].goldReward + string.Empty;
+                    diamondRewardText.text = chapterDataList[i].diamondReward + string.Empty;
+                    goldReward=chapterDataList[i].goldReward;
+                    diamondReward=chapterDataList[i].diamondReward;
                 }
             }
         }
